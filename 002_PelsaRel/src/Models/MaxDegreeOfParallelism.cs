@@ -1,0 +1,9 @@
+namespace PelsaRel.Models
+{
+    public class MaxDegreeOfParallelism
+    {
+        public int? ProjectUpdate { get; set; }
+
+        public int? Task { get; set; }
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace PelsaRel.Models
+{
+    public class ProjectTask
+    {
+        public string ScheduledId { get; set; }
+
+        public string DatabaseId { get; set; }
+
+        public List<string> ProjectsId { get; set; }
+
+        public bool Preparado { get; set; }
+    }
+}
