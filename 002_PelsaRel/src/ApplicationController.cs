@@ -442,7 +442,7 @@ namespace PelsaRel
 
         /// <summary>
         /// For each service, reinstalls when the installed version is older than the published one
-        /// or its state is unknown. The Service is handled before the Guardian, then states are
+        /// or the service is not installed. The Service is handled before the Guardian, then states are
         /// checked and stopped services restarted.
         /// </summary>
         public async Task InstallNewServicesAsync()
@@ -450,7 +450,7 @@ namespace PelsaRel
             var projectId = "CyviRelServiceNew";
             var path = AppDomain.CurrentDomain.BaseDirectory + "Service";
             ServiceStates status = ServicesController.GetServiceState("CyviRel_Service");
-            if (ProjectIsUpdated(projectId, ServicesController.GetServiceVersion("CyviRel_Service")) is false || status is ServiceStates.SERVICE_UNKNOWN)
+            if (ProjectIsUpdated(projectId, ServicesController.GetServiceVersion("CyviRel_Service")) is false || status is ServiceStates.SERVICE_NOT_INSTALLED)
             {
                 LogsCyviRel.Write(LogLevels.Information, projectId, LogTypes.Information, "Removendo arquivos de atualizações passadas");
                 FilesController.Clean(PathTypes.DOWNLOAD, projectId);
@@ -472,7 +472,7 @@ namespace PelsaRel
             projectId = "CyviRelGuardianNew";
             path = AppDomain.CurrentDomain.BaseDirectory + "Guardian";
             status = ServicesController.GetServiceState("CyviRel_Guardian");
-            if (ProjectIsUpdated(projectId, ServicesController.GetServiceVersion("CyviRel_Guardian")) is false || status is ServiceStates.SERVICE_UNKNOWN)
+            if (ProjectIsUpdated(projectId, ServicesController.GetServiceVersion("CyviRel_Guardian")) is false || status is ServiceStates.SERVICE_NOT_INSTALLED)
             {
                 LogsCyviRel.Write(LogLevels.Information, projectId, LogTypes.Information, "Removendo arquivos de atualizações passadas");
                 FilesController.Clean(PathTypes.DOWNLOAD, projectId);
@@ -499,7 +499,7 @@ namespace PelsaRel
             var projectId = "CyviRelServiceNew";
             var path = AppDomain.CurrentDomain.BaseDirectory + "Service";
             ServiceStates status = ServicesController.GetServiceState("CyviRel_Service");
-            if (ProjectIsUpdated(projectId, ServicesController.GetServiceVersion("CyviRel_Service")) is false || status is ServiceStates.SERVICE_UNKNOWN)
+            if (ProjectIsUpdated(projectId, ServicesController.GetServiceVersion("CyviRel_Service")) is false || status is ServiceStates.SERVICE_NOT_INSTALLED)
             {
                 LogsCyviRel.Write(LogLevels.Information, projectId, LogTypes.Information, "Removendo arquivos de atualizações passadas");
                 FilesController.Clean(PathTypes.DOWNLOAD, projectId);
@@ -519,7 +519,7 @@ namespace PelsaRel
             projectId = "CyviRelGuardianNew";
             path = AppDomain.CurrentDomain.BaseDirectory + "Guardian";
             status = ServicesController.GetServiceState("CyviRel_Guardian");
-            if (ProjectIsUpdated(projectId, ServicesController.GetServiceVersion("CyviRel_Guardian")) is false || status is ServiceStates.SERVICE_UNKNOWN)
+            if (ProjectIsUpdated(projectId, ServicesController.GetServiceVersion("CyviRel_Guardian")) is false || status is ServiceStates.SERVICE_NOT_INSTALLED)
             {
                 LogsCyviRel.Write(LogLevels.Information, projectId, LogTypes.Information, "Removendo arquivos de atualizações passadas");
                 FilesController.Clean(PathTypes.DOWNLOAD, projectId);

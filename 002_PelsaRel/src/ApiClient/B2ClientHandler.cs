@@ -3,6 +3,7 @@ using PelsaRel.Functions;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -43,7 +44,7 @@ namespace PelsaRel.ApiClient
             {
 
                 Method = HttpMethod.Get,
-                RequestUri = new Uri($"{BaseUrlBackBlaze}{AuthorizationResource}"),
+                RequestUri = new Uri($"{ConfigurationManager.AppSettings["B2Url"] ?? BaseUrlBackBlaze}{AuthorizationResource}"),
             };
 
             request.Headers.TryAddWithoutValidation(

@@ -1,4 +1,5 @@
 using PelsaRel.Constantes;
+using PelsaRel.DAO;
 using PelsaRel.Enums;
 using PelsaRel.Models;
 using PelsaRel.Models.ClientProjects;

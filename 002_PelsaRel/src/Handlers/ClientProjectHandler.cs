@@ -5,6 +5,7 @@ using PelsaRel.Models;
 using PelsaRel.Models.ClientProjects;
 using RestSharp;
 using System;
+using System.Configuration;
 using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
@@ -361,11 +362,11 @@ namespace PelsaRel.Handlers
 
                 if (_ambiente)
                 {
-                    client.BaseUrl = new Uri("http://api.dev.updates.example");
+                    client.BaseUrl = new Uri(ConfigurationManager.AppSettings["ApiVersionUrl"] ?? "http://api.dev.updates.example");
                 }
                 else
                 {
-                    client.BaseUrl = new Uri("http://api.updates.example");
+                    client.BaseUrl = new Uri(ConfigurationManager.AppSettings["ApiVersionUrl"] ?? "http://api.updates.example");
                 }
 
                 var request = new RestRequest("api/v1/servers/updateversionproject");

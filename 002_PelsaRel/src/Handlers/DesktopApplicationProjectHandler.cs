@@ -1,4 +1,6 @@
+using PelsaRel.Constantes;
 using PelsaRel.Controllers;
+using PelsaRel.DAO;
 using PelsaRel.Functions;
 using PelsaRel.Models;
 using PelsaRel.Models.ClientProjects;

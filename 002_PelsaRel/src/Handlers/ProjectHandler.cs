@@ -14,7 +14,7 @@ namespace PelsaRel.Handlers
         public const string emptyVersion = "0.0.0.0";
         public string GetLastVersion(string projectName)
         {
-            var projeto = ApiController.Instance.ApiClient.Projects(projectName).FirstOrDefault();
+            var projeto = ApiController.Instance.ApiClient.Projects(new[] { projectName }).FirstOrDefault();
 
             if (projeto == null)
             {
@@ -59,7 +59,7 @@ namespace PelsaRel.Handlers
 
         public string GetFtpPath(string projectName)
         {
-            var projeto = ApiController.Instance.ApiClient.Projects(projectName).FirstOrDefault();
+            var projeto = ApiController.Instance.ApiClient.Projects(new[] { projectName }).FirstOrDefault();
 
             if (projeto == null)
             {

@@ -45,8 +45,8 @@ namespace PelsaRel.Handlers
                             .SetFormVersion(serverOutput.FormVersion)
                             .SetServerNickname(serverOutput.ServerNickname)
                             .SetMaxDegree(
-                                maxDegreeOfParallelismTask: serverOutput.MaxDegreeOfParallelism?.Task ?? 1,
-                                maxDegreeOfParallelismProject: serverOutput.MaxDegreeOfParallelism?.ProjectUpdate ?? 1
+                                task: serverOutput.MaxDegreeOfParallelism?.Task ?? 1,
+                                projectUpdate: serverOutput.MaxDegreeOfParallelism?.ProjectUpdate ?? 1
                                 );
 
             // Projects, Databases and ScheduledUpdates are enumerated without null checks, so the

@@ -1,12 +1,13 @@
 using PelsaRel.ApiClient;
 using PelsaRel.Constantes;
 using PelsaRel.Functions;
+using System.Configuration;
 
 namespace PelsaRel.Models
 {
     /// <summary>
     /// Lazily created singleton that points the API client at development or production, depending
-    /// on the access environment.
+    /// on the access environment. The "ApiUrl" setting of the program's config replaces both.
     /// </summary>
     public class ApiController
     {
@@ -28,11 +29,11 @@ namespace PelsaRel.Models
             // DESENVOLVIMENTO
             if (AmbienteAcesso.ValidarAmbienteAcessoInterno())
             {
-                ApiClient = new ApiClientHandler(devUrl, "");
+                ApiClient = new ApiClientHandler(ConfigurationManager.AppSettings["ApiUrl"] ?? devUrl, "");
                 return;
             }
 
-            ApiClient = new ApiClientHandler(prodUrl, "");
+            ApiClient = new ApiClientHandler(ConfigurationManager.AppSettings["ApiUrl"] ?? prodUrl, "");
         }
 
         public static ApiController Instance 

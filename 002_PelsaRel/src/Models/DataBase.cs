@@ -63,7 +63,7 @@ namespace PelsaRel.Models
         /// <summary>
         /// Decrypts four times, once for each field.
         /// </summary>
-        public string ConnectionString { get => $"Data Source={ToShow().Server};Initial Catalog={ToShow().Name};Ixverented Security=False;User ID ={ToShow().User};Password={ToShow().Password}"; }
+        public string ConnectionString { get => $"Data Source={ToShow().Server};Initial Catalog={ToShow().Name};Integrated Security=False;User ID ={ToShow().User};Password={ToShow().Password}"; }
 
         public DataBase ToShow()
         {
