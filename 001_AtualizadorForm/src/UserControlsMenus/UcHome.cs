@@ -108,28 +108,28 @@ namespace AtualizadorForm.UserControlsMenus
             // Order matters: NotInstalled on either service wins, then any Running (button stops),
             // then both Paused/Stopped (button starts). Any other mix, such as a pending state,
             // disables both buttons and labels them after the Updater status alone.
-            if (_controller.Server.UpdaterStatus.Equals(ServiceStates.NotInstalled) || _controller.Server.GuardianStatus.Equals(ServiceStates.NotInstalled))
+            if (_controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_NOT_INSTALLED) || _controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_NOT_INSTALLED))
             {
                 btnInstallService.BeginInvoke(new Action(() =>
                 {
-                    btnInstallService.Text = ServicesController.GetServiceStateStringButton(ServiceStates.NotInstalled);
+                    btnInstallService.Text = ServicesController.GetServiceStateStringButton(ServiceStates.SERVICE_NOT_INSTALLED);
                     btnInstallService.Enabled = true;
                 }));
             }
-            else if (_controller.Server.UpdaterStatus.Equals(ServiceStates.Running) || _controller.Server.GuardianStatus.Equals(ServiceStates.Running))
+            else if (_controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_RUNNING) || _controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_RUNNING))
             {
                 iniciarButton.BeginInvoke(new Action(() =>
                 {
-                    iniciarButton.Text = ServicesController.GetServiceStateInicializeButton(ServiceStates.Running);
+                    iniciarButton.Text = ServicesController.GetServiceStateInicializeButton(ServiceStates.SERVICE_RUNNING);
                     iniciarButton.Enabled = true;
                 }));
             }
-            else if ((_controller.Server.UpdaterStatus.Equals(ServiceStates.Paused) || _controller.Server.UpdaterStatus.Equals(ServiceStates.Stopped))
-                && (_controller.Server.GuardianStatus.Equals(ServiceStates.Paused) || _controller.Server.GuardianStatus.Equals(ServiceStates.Stopped)))
+            else if ((_controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_PAUSED) || _controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_STOPPED))
+                && (_controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_PAUSED) || _controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_STOPPED)))
             {
                 iniciarButton.BeginInvoke(new Action(() =>
                 {
-                    iniciarButton.Text = ServicesController.GetServiceStateInicializeButton(ServiceStates.Paused);
+                    iniciarButton.Text = ServicesController.GetServiceStateInicializeButton(ServiceStates.SERVICE_PAUSED);
                     iniciarButton.Enabled = true;
                 }));
             }
@@ -189,9 +189,9 @@ namespace AtualizadorForm.UserControlsMenus
                     btnInstallService.Text = "INSTALANDO";
                     btnInstallService.Enabled = false;
                 }));
-                if (_controller.Server.UpdaterStatus.Equals(ServiceStates.NotInstalled) || _controller.Server.GuardianStatus.Equals(ServiceStates.NotInstalled))
+                if (_controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_NOT_INSTALLED) || _controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_NOT_INSTALLED))
                 {
-                    if (_controller.Server.UpdaterStatus.Equals(ServiceStates.NotInstalled) || _controller.Server.GuardianStatus.Equals(ServiceStates.NotInstalled))
+                    if (_controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_NOT_INSTALLED) || _controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_NOT_INSTALLED))
                     {
                         _controller.InstallNewServices();
                     }
@@ -272,25 +272,25 @@ namespace AtualizadorForm.UserControlsMenus
             // Same precedence as RefreshServicesComponents. If either service is Running, only the
             // running ones are stopped. If both are Paused or Stopped, both get Start, paused ones
             // included.
-            if (_controller.Server.UpdaterStatus.Equals(ServiceStates.Running) || _controller.Server.GuardianStatus.Equals(ServiceStates.Running))
+            if (_controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_RUNNING) || _controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_RUNNING))
             {
-                if (_controller.Server.UpdaterStatus.Equals(ServiceStates.Running))
+                if (_controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_RUNNING))
                 {
                     ServicesController.Stop("CyviRel_Service", true);
                 }
-                if (_controller.Server.GuardianStatus.Equals(ServiceStates.Running))
+                if (_controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_RUNNING))
                 {
                     ServicesController.Stop("CyviRel_Guardian", true);
                 }
             }
-            else if ((_controller.Server.UpdaterStatus.Equals(ServiceStates.Paused) || _controller.Server.UpdaterStatus.Equals(ServiceStates.Stopped))
-                && (_controller.Server.GuardianStatus.Equals(ServiceStates.Paused) || _controller.Server.GuardianStatus.Equals(ServiceStates.Stopped)))
+            else if ((_controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_PAUSED) || _controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_STOPPED))
+                && (_controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_PAUSED) || _controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_STOPPED)))
             {
-                if (_controller.Server.UpdaterStatus.Equals(ServiceStates.Paused) || _controller.Server.UpdaterStatus.Equals(ServiceStates.Stopped))
+                if (_controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_PAUSED) || _controller.Server.UpdaterStatus.Equals(ServiceStates.SERVICE_STOPPED))
                 {                        
                     ServicesController.Start("CyviRel_Service", true);
                 }
-                if (_controller.Server.GuardianStatus.Equals(ServiceStates.Paused) || _controller.Server.GuardianStatus.Equals(ServiceStates.Stopped))
+                if (_controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_PAUSED) || _controller.Server.GuardianStatus.Equals(ServiceStates.SERVICE_STOPPED))
                 {                                              
                     ServicesController.Start("CyviRel_Guardian", true);
                 }

@@ -11,6 +11,9 @@ namespace PelsaRel.Enums
         DEFAULT,
         IXVEREN_CHILD,
         SETUPEXE,
-        DESKTOP_APPLICATION
+        DESKTOP_APPLICATION,
+        NONE,
+        ADMINISTRATOR,
+        OrderedUpdate
     }
 }

@@ -392,9 +392,30 @@ namespace PelsaRel.Handlers
 
         public virtual bool BeforeEdit(ClientProject project) => true;
 
+        /// <summary>
+        /// Saves the edited project with its tested status; the API and desktop handlers add their
+        /// own work.
+        /// </summary>
         public virtual void Edit(ClientProject project, Action<bool, string> finishEvent, Action<string, int> progress = null)
         {
+            if (!BeforeEdit(project))
+            {
+                finishEvent(false, "Erro ao salvar dados na nuvem");
+                return;
+            }
 
+            project.Status = ProjectController.TestarConfiguracaoProjeto(project, controller.Server);
+            progress?.Invoke("Salvando Informações na Nuvem", 90);
+
+            if (!SaveEditedProject(project))
+            {
+                finishEvent(false, "Erro ao salvar dados na nuvem");
+                return;
+            }
+
+            AfterEdit(project, false);
+            progress?.Invoke("Edição de projeto concluída", 100);
+            finishEvent(true, "Sucesso");
         }
 
         public virtual bool AfterEdit(ClientProject project, bool updateDatabase) => true;

@@ -159,7 +159,7 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
             finally
             {
                 timer.Stop();
-                LogsCyviRel.Write(LogLevels.Critical, "Atualizador", LogTypes.Normal, $"Banco adicionado em (ms): {timer.Elapsed.TotalMilliseconds}");
+                LogsCyviRel.Write(LogLevels.Error, "Atualizador", LogTypes.Information, $"Banco adicionado em (ms): {timer.Elapsed.TotalMilliseconds}");
             }
         }
 
@@ -195,7 +195,7 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
                 ReturnToParent();
                 Clean();
                 timer.Stop();
-                LogsCyviRel.Write(LogLevels.Critical, "Atualizador", LogTypes.Normal, $"Banco adicionado em (ms): {timer.Elapsed.TotalMilliseconds}");
+                LogsCyviRel.Write(LogLevels.Error, "Atualizador", LogTypes.Information, $"Banco adicionado em (ms): {timer.Elapsed.TotalMilliseconds}");
             }
         }
 

@@ -1,7 +1,6 @@
 using AtualizadorForm.Components;
 using AtualizadorForm.Components.DevExp;
 using AtualizadorForm.Interfaces;
-using PelsaRel.Core;
 using PelsaRel.Models;
 using PelsaRel.Models.ClientProjects;
 using DevExpress.Utils;

@@ -149,13 +149,13 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
                 case PelsaRel.Enums.ProjectTypes.API:
                     this.control = new NewApiProjectComponentDev(projectType.Id, NewInstalation);
                     break;
-                case PelsaRel.Enums.ProjectTypes.IXVEREN:
+                case PelsaRel.Enums.ProjectTypes.IXVEREN_CHILD:
                     this.control = new NewIxverenChildComponentDev(projectType.Id);
                     break;
-                case PelsaRel.Enums.ProjectTypes.WEB:
+                case PelsaRel.Enums.ProjectTypes.SETUPEXE:
                     this.control = new NewSetupExeProjectComponentDev(projectType.Id);
                     break;
-                case PelsaRel.Enums.ProjectTypes.DESKTOP:
+                case PelsaRel.Enums.ProjectTypes.DESKTOP_APPLICATION:
                     this.control = new NewDesktopApplicationComponentDev(projectType.Id);
                     break;
                 case PelsaRel.Enums.ProjectTypes.NONE:
@@ -213,7 +213,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
 
                 ClientProject project = control.GetValues();
                 //Se não for configurado local para instalação do projeto
-                if (project.GetProjectType(project.ProjectID).Type == PelsaRel.Enums.ProjectTypes.DESKTOP && string.IsNullOrEmpty(project.DirectoryPath))
+                if (project.GetProjectType(project.ProjectID).Type == PelsaRel.Enums.ProjectTypes.DESKTOP_APPLICATION && string.IsNullOrEmpty(project.DirectoryPath))
                 {
                     CustomDialog.ShowInformation(this, "Informe o destino de instalação do projeto!");
                     return;
@@ -309,7 +309,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
                 // The time logged covers only the work done before Install hands control to its
                 // callbacks. Early returns and failures are logged too, because this runs in
                 // finally.
-                LogsCyviRel.Write(LogLevels.OPERACAO, "Atualizador", LogTypes.INFO,
+                LogsCyviRel.Write(LogLevels.Information, "Atualizador", LogTypes.Information,
                                                 String.Format("Projeto instalado em (ms): {0}", tempo.Elapsed.TotalMilliseconds));
             }
         }
@@ -390,7 +390,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
                 {
                     //Log do tempo da execução
                     tempo.Stop();
-                    LogsCyviRel.Write(LogLevels.OPERACAO, "Atualizador", LogTypes.INFO,
+                    LogsCyviRel.Write(LogLevels.Information, "Atualizador", LogTypes.Information,
                                                     String.Format("Projeto adicionado em (ms): {0}", tempo.Elapsed.TotalMilliseconds));
                 }
             }
