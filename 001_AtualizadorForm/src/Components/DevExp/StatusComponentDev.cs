@@ -1,12 +1,12 @@
 using DevExpress.XtraEditors;
 using PelsaRel.Enums;
 using System.Drawing;
-using System.Windows.Forms;
 
 namespace AtualizadorForm.Components.DevExp
 {
     /// <summary>
-    /// A round indicator: green while active, red otherwise.
+    /// A colour bar beside a status: green while active, red otherwise. Until a status is set it
+    /// keeps the colour its page gives it.
     /// </summary>
     public class StatusComponentDev : XtraUserControl
     {
@@ -18,19 +18,13 @@ namespace AtualizadorForm.Components.DevExp
 
         private StatusTypes status = StatusTypes.NotOrInactive;
 
-        public StatusComponentDev()
-        {
-            Size = new Size(20, 20);
-            DoubleBuffered = true;
-        }
-
         public StatusTypes Status
         {
             get => status;
             set
             {
                 status = value;
-                Invalidate();
+                BackColor = value == StatusTypes.Active ? Color.ForestGreen : Color.Firebrick;
             }
         }
 
@@ -40,16 +34,6 @@ namespace AtualizadorForm.Components.DevExp
         public void setColor(ServiceStates state)
         {
             Status = state == ServiceStates.SERVICE_RUNNING ? StatusTypes.Active : StatusTypes.NotOrInactive;
-        }
-
-        protected override void OnPaint(PaintEventArgs e)
-        {
-            base.OnPaint(e);
-            var lado = System.Math.Min(Width, Height) - 2;
-            using (var pincel = new SolidBrush(status == StatusTypes.Active ? Color.ForestGreen : Color.Firebrick))
-            {
-                e.Graphics.FillEllipse(pincel, 1, 1, lado, lado);
-            }
         }
     }
 }
