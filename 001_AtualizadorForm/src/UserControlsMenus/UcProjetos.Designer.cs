@@ -317,6 +317,7 @@ namespace AtualizadorForm.UserControlsMenus
             // 
             this.rpGroupAtualizacao.AllowTextClipping = false;
             this.rpGroupAtualizacao.ItemLinks.Add(this.barButtonItem1, true);
+            this.rpGroupAtualizacao.ItemLinks.Add(this.btnAtualizarSelecionados);
             this.rpGroupAtualizacao.Name = "rpGroupAtualizacao";
             this.rpGroupAtualizacao.Text = "Atualização";
             // 
