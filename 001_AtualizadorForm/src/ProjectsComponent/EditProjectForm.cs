@@ -80,6 +80,9 @@ namespace AtualizadorForm.ProjectsComponent
             FormBorderStyle = FormBorderStyle.FixedDialog;
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(430, y + 99);
+            // Scaled with the font like the designer-made panels it hosts.
+            AutoScaleDimensions = new SizeF(6F, 13F);
+            AutoScaleMode = AutoScaleMode.Font;
             Text = "Editar Projeto";
         }
 

@@ -16,11 +16,12 @@ namespace AtualizadorForm.Components.DevExp
 
         public SelectFolderComponentDev()
         {
-            txtCaminho = new TextEdit { Location = new Point(3, 3), Size = new Size(300, 22), Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
+            txtCaminho = new TextEdit { Location = new Point(3, 3), Size = new Size(300, 36), Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
             txtCaminho.Properties.AdvancedModeOptions.Label = "Pasta de instalação";
-            btnSelecionar = new SimpleButton { Text = "...", Location = new Point(308, 3), Size = new Size(30, 22), Anchor = AnchorStyles.Top | AnchorStyles.Right };
+            txtCaminho.Properties.UseAdvancedMode = DevExpress.Utils.DefaultBoolean.True;
+            btnSelecionar = new SimpleButton { Text = "...", Location = new Point(308, 17), Size = new Size(30, 22), Anchor = AnchorStyles.Top | AnchorStyles.Right };
             btnSelecionar.Click += BtnSelecionar_Click;
-            lblAlerta = new LabelControl { Location = new Point(3, 30), AutoSize = true };
+            lblAlerta = new LabelControl { Location = new Point(3, 42), AutoSize = true };
             Controls.Add(txtCaminho);
             Controls.Add(btnSelecionar);
             Controls.Add(lblAlerta);

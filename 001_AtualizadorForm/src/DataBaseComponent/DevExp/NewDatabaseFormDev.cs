@@ -23,6 +23,9 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
             MaximizeBox = false;
             StartPosition = FormStartPosition.CenterParent;
             ClientSize = new Size(334, 417);
+            // Scaled with the font like the designer-made panels it hosts.
+            AutoScaleDimensions = new SizeF(6F, 13F);
+            AutoScaleMode = AutoScaleMode.Font;
         }
 
         public NewDatabaseFormDev(DataBase dataBase) : this()
