@@ -27,9 +27,12 @@ mono stubs/CyviRelService/bin/Debug/net48/CyviRelServiceStandIn.exe "$BIN" > "$R
 for port in 14330 5080; do
   until (exec 3<>/dev/tcp/127.0.0.1/$port) 2>/dev/null; do sleep 0.5; done
 done
-if [ -z "$DISPLAY" ]; then
-  Xvfb :99 -screen 0 1280x800x24 > /dev/null 2>&1 &
-  export DISPLAY=:99
-  sleep 1
+if [ -z "${DISPLAY:-}" ]; then
+  n=99
+  while [ -e /tmp/.X$n-lock ]; do n=$((n + 1)); done
+  Xvfb :$n -screen 0 1280x800x24 > /dev/null 2>&1 &
+  export DISPLAY=:$n
+  until [ -e /tmp/.X11-unix/X$n ]; do sleep 0.5; done
+  echo "display $DISPLAY"
 fi
 mono "$BIN/AtualizadorForm.exe"

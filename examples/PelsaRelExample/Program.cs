@@ -31,8 +31,8 @@ internal static class Program
         Directory.CreateDirectory(pastaTemporaria);
         var nomeBackup = DataBaseController.Backup(dataBase, server.Id);
         FilesController.MoveBackup(pastaBackup, pastaTemporaria, nomeBackup);
-        var arquivoZip = Path.Combine(pastaTemporaria, nomeBackup + ".zip");
-        FilesController.CompressFile(Path.Combine(pastaTemporaria, nomeBackup), arquivoZip);
+        var arquivoZip = pastaTemporaria + "\\" + nomeBackup + ".zip";
+        FilesController.CompressFile(pastaTemporaria + "\\" + nomeBackup, arquivoZip);
         var enviado = await controller.ServerController.UploadFile(nomeBackup + ".zip", arquivoZip);
         var enviadoGrande = await controller.ServerController.UploadLargeFile(nomeBackup + ".zip", arquivoZip);
         controller.ServerController.NewBackup(dataBase.Id, DateTime.Now, "PelsaRelExample", nomeBackup + ".zip", server.Id);

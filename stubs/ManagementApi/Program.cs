@@ -438,7 +438,7 @@ namespace ManagementApiStandIn
         static string Published(string id, string dir)
         {
             var v = (string)S["versions"][id];
-            if (!string.IsNullOrWhiteSpace(v)) return v.Trim();
+            if (v != null) return v.Trim();
             var vf = Directory.GetFiles(dir).FirstOrDefault(IsVersionFile);
             return vf != null ? File.ReadLines(vf).FirstOrDefault()?.Trim() ?? "1.0.0.0" : "1.0.0.0";
         }

@@ -260,7 +260,7 @@ namespace PelsaRel.Handlers
             ApiController.Instance.ApiClient.UpdateServicesStatus(new UpdateServicesStatusInput()
                                                 .SetServerId(server.Id)
                                                 .SetGuardianStatus(server.GuardianStatus == Enums.ServiceStates.SERVICE_RUNNING)
-                                                .SetUpdaterStatus(server.GuardianStatus == Enums.ServiceStates.SERVICE_RUNNING)
+                                                .SetUpdaterStatus(server.UpdaterStatus == Enums.ServiceStates.SERVICE_RUNNING)
                                                 );
         }
 
