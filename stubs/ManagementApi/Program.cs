@@ -408,14 +408,13 @@ namespace ManagementApiStandIn
                     });
                     return Ok(scheduledId);
 
-                // The completed project ids leave the entry; an entry with none left is dropped.
+                // The completed project ids leave the entry; the entry itself goes on removal.
                 case "PUT servers/updatescheduledupdates":
                     s = Server(sid);
                     o = Find(s, "ScheduledUpdates", "scheduledId", Str(b, "scheduledUpdateId", "scheduledId"), "Atualização agendada");
                     var done = (Get(b, "completedUpdates") as JArray)?.Select(x => x.ToString()).ToList() ?? new List<string>();
                     var left = (o["projectsId"] as JArray ?? new JArray()).Where(x => !done.Contains(x.ToString())).ToList();
-                    if (left.Count == 0) o.Remove();
-                    else o["projectsId"] = new JArray(left);
+                    o["projectsId"] = new JArray(left);
                     return Ok();
 
                 case "DELETE servers/removescheduledupdate":
