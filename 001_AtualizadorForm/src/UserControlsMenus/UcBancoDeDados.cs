@@ -104,30 +104,18 @@ namespace AtualizadorForm.UserControlsMenus
             return _controller.Server.DataBases[linha.Indice];
         }
 
-        private void BtnAdicionar_Click(object sender, EventArgs e)
-        {
-            try
-            {
-                using (var form = new NewDatabaseFormDev())
-                {
-                    form.ShowDialog(this);
-                }
-            }
-            catch (Exception ex)
-            {
-                CustomDialog.ShowInformation(this, "Descrição do erro: \n" + ex.Message);
-            }
-            finally
-            {
-                RefreshData();
-            }
-        }
+        private void BtnAdicionar_Click(object sender, EventArgs e) => AbrirDialogo(() => new NewDatabaseFormDev());
 
-        private void BtnEditar_Click(object sender, EventArgs e)
+        private void BtnEditar_Click(object sender, EventArgs e) => AbrirDialogo(() => new NewDatabaseFormDev(BancoSelecionado()));
+
+        /// <summary>
+        /// The database dialog saves by itself; the list is reloaded whatever happened.
+        /// </summary>
+        private void AbrirDialogo(Func<NewDatabaseFormDev> criar)
         {
             try
             {
-                using (var form = new NewDatabaseFormDev(BancoSelecionado()))
+                using (var form = criar())
                 {
                     form.ShowDialog(this);
                 }
