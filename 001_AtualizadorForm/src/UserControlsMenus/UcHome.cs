@@ -203,15 +203,20 @@ namespace AtualizadorForm.UserControlsMenus
                             btnInstallService.Enabled = true;
                         }));
                     }
-                    // Cleared before the refresh. Otherwise RefreshServicesComponents would see
-                    // the flag and return without redrawing.
-                    _emAlteracao = false;
-                    RefreshServicesComponents();
                 }
             }
             catch (Exception ex)
             {
                 CustomDialog.ShowInformation(this, "Descrição do erro: \n" + ex.Message);
+                // Rethrown so the loading form closes with Abort and no success is announced.
+                throw;
+            }
+            finally
+            {
+                // Cleared before the refresh, on failure too. Otherwise RefreshServicesComponents
+                // would see the flag and return without redrawing, from then on.
+                _emAlteracao = false;
+                RefreshServicesComponents();
             }
         }
 

@@ -434,7 +434,9 @@ namespace PelsaRel.Models
                 Process proc = new Process();
                 ProcessStartInfo procInf = new ProcessStartInfo()
                 {
-                    FileName = @"""" + FilesController.GetPath(PathTypes.DOWNLOAD, "CyviRelForm") + @"CyviRelSetup.exe""",
+                    // No quotes around the path: Process takes FileName as the file's name
+                    // (Mono then finds no file named with the quotes).
+                    FileName = FilesController.GetPath(PathTypes.DOWNLOAD, "CyviRelForm") + "CyviRelSetup.exe",
                     Verb = "runas"
                 };
                 procInf.Arguments = "/silent";
