@@ -114,7 +114,7 @@ static class Program
     static async Task UpdateProjectsAsync(List<string> clientProjectIds)
     {
         var controller = ApplicationController.Instancia;
-        controller.RefreshServer(controller.Server.Id);
+        controller.RefreshServer(controller.GetApplicationID());
         var projects = controller.Server.Projects.Where(p => clientProjectIds.Contains(p.ClientProjectID)).ToList();
 
         foreach (var productId in projects.Select(p => p.ProjectID).Distinct())

@@ -269,7 +269,7 @@ namespace PelsaRel.Controllers
 
                 foreach (var file in files)
                 {
-                    var fileName = file.Substring(file.LastIndexOf("\\") + 1);
+                    var fileName = Path.GetFileName(file);
                     if (!ignoredFiles.Contains(fileName))
                         File.Copy(GetPath(PathTypes.DOWNLOAD, projectName) + "\\" + fileName,
                             destPath + "\\" + fileName, true);
@@ -277,7 +277,7 @@ namespace PelsaRel.Controllers
                 
                 foreach (var directory in directories)
                 {
-                    var dirName = directory.Substring(directory.LastIndexOf("\\") + 1);
+                    var dirName = Path.GetFileName(directory);
                     if (ignoredFiles.Any(igf => igf == "\\" + dirName)) continue;
                     if (ignoredFiles.Any(igf => igf.Contains("\\" + dirName + "\\")))
                         ignoredFiles.Where(igf => igf.Contains("\\" + dirName + "\\")).ToList().ForEach(i =>
@@ -325,7 +325,8 @@ namespace PelsaRel.Controllers
                     Directory.CreateDirectory(destPath);
 
                 foreach (var file in destDir.GetFiles())
-                    file.Delete();
+                    if (!ignoredFiles.Contains(file.Name))
+                        file.Delete();
 
                 // Deleta todos arquivos e subdiretorios que não existem na lista de ignoredfiles
                 foreach (var dir in destDir.GetDirectories())
@@ -342,7 +343,7 @@ namespace PelsaRel.Controllers
                 // Move os arquivos da pasta download para a pasta local
                 for (var i = 0; i < files.Length; i++)
                 {
-                    var fileName = files[i].Substring(files[i].LastIndexOf("\\") + 1);
+                    var fileName = Path.GetFileName(files[i]);
 
                     File.Copy(GetPath(PathTypes.DOWNLOAD, projectName) + "\\" + fileName,
                         destPath + "\\" + fileName, true);
@@ -350,7 +351,7 @@ namespace PelsaRel.Controllers
 
                 for (var i = 0; i < directories.Length; i++)
                 {
-                    var dirName = directories[i].Substring(directories[i].LastIndexOf("\\") + 1);
+                    var dirName = Path.GetFileName(directories[i]);
                     MoveDirectory(GetPath(PathTypes.DOWNLOAD, projectName) + "\\" + dirName, destPath + "\\" + dirName);
                 }
 
@@ -412,14 +413,14 @@ namespace PelsaRel.Controllers
 
                 for (var i = 0; i < files.Length; i++)
                 {
-                    var fileName = files[i].Substring(files[i].LastIndexOf("\\") + 1);
+                    var fileName = Path.GetFileName(files[i]);
                     File.Delete(path + fileName);
                     File.Copy(GetPath(PathTypes.BACKUP, clientName) + fileName, path + "\\" + fileName, true);
                 }
 
                 for (var i = 0; i < directories.Length; i++)
                 {
-                    var dirName = directories[i].Substring(directories[i].LastIndexOf("\\") + 1);
+                    var dirName = Path.GetFileName(directories[i]);
                     Directory.Delete(path + "\\" + dirName, true);
                     MoveDirectory(GetPath(PathTypes.BACKUP, clientName) + "\\" + dirName, path + "\\" + dirName);
                 }
@@ -507,13 +508,13 @@ namespace PelsaRel.Controllers
 
                 for (var i = 0; i < files.Length; i++)
                 {
-                    var fileName = files[i].Substring(files[i].LastIndexOf("\\") + 1);
+                    var fileName = Path.GetFileName(files[i]);
                     File.Copy(origin + "\\" + fileName, dest + "\\" + fileName, true);
                 }
 
                 for (var i = 0; i < directories.Length; i++)
                 {
-                    var dirName = directories[i].Substring(directories[i].LastIndexOf("\\") + 1);
+                    var dirName = Path.GetFileName(directories[i]);
                     MoveDirectory(origin + "\\" + dirName, dest + "\\" + dirName);
                 }
             }

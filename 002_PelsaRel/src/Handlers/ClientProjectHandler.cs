@@ -68,7 +68,10 @@ namespace PelsaRel.Handlers
         #region Responsáveis pela instalação/desinstalação
 
         public virtual bool AfterInstall(ClientProject project)
-            => true;
+        {
+            project.SetCurrentVersion(GetInstalledVersion(project));
+            return true;
+        }
 
         public virtual bool AfterReInstall(ClientProject project)
         {

@@ -40,6 +40,7 @@ namespace PelsaRel.Handlers
         {
             var proj = (DesktopApplicationProject)project;
             atualizacaoBancoDados.ProcessaAtualizacao(controller.Server, proj);
+            proj.SetCurrentVersion(GetInstalledVersion(proj));
             return true;
         }
 

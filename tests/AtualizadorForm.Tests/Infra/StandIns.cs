@@ -70,12 +70,16 @@ namespace AtualizadorForm.Tests.Infra
 
         private void Iniciar(string exe, string argumentos)
         {
-            processos.Add(Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(Raiz, "stubs", exe)}\" {argumentos}")
+            var processo = Process.Start(new ProcessStartInfo("mono", $"\"{Path.Combine(Raiz, "stubs", exe)}\" {argumentos}")
             {
                 UseShellExecute = false,
                 RedirectStandardOutput = true,
                 RedirectStandardError = true
-            }));
+            });
+            // Their output is read and dropped, so a full pipe never stops them.
+            processo.BeginOutputReadLine();
+            processo.BeginErrorReadLine();
+            processos.Add(processo);
         }
 
         private static void AguardarPorta(int porta)
@@ -119,6 +123,7 @@ namespace AtualizadorForm.Tests.Infra
         /// </summary>
         public static Server NovoServidor()
         {
+            Ui.Ocioso();
             var controller = ApplicationController.Instancia;
             controller.SetServer(new Server());
             controller.SaveServer(ClienteA());

@@ -96,7 +96,8 @@ namespace AtualizadorForm.Tests.Infra
         }
 
         /// <summary>
-        /// Waits until a message box whose text contains the given part has been answered.
+        /// Waits until a message box whose text contains the given part has been answered and the
+        /// flow that showed it has ended.
         /// </summary>
         public static string AguardarMensagem(string trecho, int segundos = 120)
         {
@@ -106,11 +107,26 @@ namespace AtualizadorForm.Tests.Infra
                 var mensagem = Mensagens.FirstOrDefault(m => m.Contains(trecho));
                 if (mensagem != null)
                 {
+                    Ocioso();
                     return mensagem;
                 }
                 Thread.Sleep(100);
             }
             throw new TimeoutException($"Nenhuma mensagem com \"{trecho}\". Mensagens: {string.Join(" | ", Mensagens)}");
+        }
+
+        /// <summary>
+        /// Waits until no modal dialog is open and the UI thread has run what was queued before, so a
+        /// flow's last refresh can't run into the next test.
+        /// </summary>
+        public static void Ocioso()
+        {
+            var limite = DateTime.Now.AddSeconds(60);
+            while (Run(() => Application.OpenForms.Cast<Form>().Any(f => f.Modal)) && DateTime.Now < limite)
+            {
+                Thread.Sleep(100);
+            }
+            Run(() => { });
         }
 
         public static T Campo<T>(object objeto, string nome)
