@@ -16,12 +16,13 @@ namespace AtualizadorForm.Components.DevExp
 
         public SelectFolderComponentDev()
         {
-            txtCaminho = new TextEdit { Location = new Point(3, 3), Size = new Size(300, 36), Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right };
+            txtCaminho = new TextEdit { Dock = DockStyle.Fill };
             txtCaminho.Properties.AdvancedModeOptions.Label = "Pasta de instalação";
             txtCaminho.Properties.UseAdvancedMode = DevExpress.Utils.DefaultBoolean.True;
-            btnSelecionar = new SimpleButton { Text = "...", Location = new Point(308, 17), Size = new Size(30, 22), Anchor = AnchorStyles.Top | AnchorStyles.Right };
+            btnSelecionar = new SimpleButton { Text = "...", Dock = DockStyle.Right, Width = 30 };
             btnSelecionar.Click += BtnSelecionar_Click;
-            lblAlerta = new LabelControl { Location = new Point(3, 42), AutoSize = true };
+            lblAlerta = new LabelControl { Dock = DockStyle.Bottom };
+            // The box is added first, so it fills what the button and the alert leave.
             Controls.Add(txtCaminho);
             Controls.Add(btnSelecionar);
             Controls.Add(lblAlerta);
