@@ -56,7 +56,7 @@ namespace PelsaRel.DAO
         public void ProcessaAtualizacao(Server server, DesktopApplicationProject project)
         {
             var dataBase = ObterBancoDados(server, project.DataBase);
-            var pasta = project.DirectoryPath.Replace("%TEMP%\\", Path.GetTempPath());
+            var pasta = project.DirectoryPath.Replace("%TEMP%\\", Path.GetTempPath()).TrimEnd('/', '\\');
             var versao = ApplicationController.Instancia.ProjectHandler.GetLastVersion(project.ProjectID);
 
             using (var con = Conectar(dataBase, NomeCatalogo(dataBase)))
@@ -76,7 +76,7 @@ namespace PelsaRel.DAO
                 foreach (var arquivo in Directory.GetFiles(pasta, "*", SearchOption.AllDirectories))
                 {
                     var conteudo = File.ReadAllBytes(arquivo);
-                    var diretorio = Path.GetDirectoryName(arquivo).Substring(Path.GetDirectoryName(Path.Combine(pasta, "x")).Length).Trim('/', '\\');
+                    var diretorio = Path.GetDirectoryName(arquivo).Substring(pasta.Length).Trim('/', '\\');
                     var info = new InfoArquivo(0, idPrograma.Value, Path.GetFileName(arquivo), diretorio, versao,
                         ComputeHash.GetSHA1Hash(conteudo), FilesController.ZipToStream(new MemoryStream(conteudo)));
 
