@@ -102,32 +102,6 @@ namespace PelsaRel.Handlers
             return AppCmd.RemoveSite(api.SiteName);
         }
 
-        public override void Edit(ClientProject project, Action<bool, string> finishEvent, Action<string, int> progress = null)
-        {
-            if (!BeforeEdit(project))
-            {
-                finishEvent(false, "Erro ao salvar dados na nuvem");
-                return;
-            }
-
-            // The status is refreshed before saving so the stored project reflects the edited
-            // settings.
-            project.Status = ProjectController.TestarConfiguracaoProjeto(project, controller.Server);
-
-            progress?.Invoke("Salvando Informações na Nuvem", 90);
-
-            if (!SaveEditedProject(project))
-            {
-                finishEvent(false, "Erro ao salvar dados na nuvem");
-                return;
-            }
-
-            // AfterEdit runs only after the cloud save succeeds, and its result is ignored.
-            AfterEdit(project, false);
-            progress?.Invoke("Edição de projeto concluída", 100);
-            finishEvent(true, "Sucesso");
-        }
-
         public override bool BeforeUninstall(ClientProject project)
         {
             if (project.GetType() != typeof(APIClientProject))

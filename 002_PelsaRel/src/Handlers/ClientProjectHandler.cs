@@ -396,8 +396,8 @@ namespace PelsaRel.Handlers
         public virtual bool BeforeEdit(ClientProject project) => true;
 
         /// <summary>
-        /// Saves the edited project with its tested status; the API and desktop handlers add their
-        /// own work.
+        /// Saves the edited project with its tested status, then runs AfterEdit; the desktop
+        /// handler reinstalls instead.
         /// </summary>
         public virtual void Edit(ClientProject project, Action<bool, string> finishEvent, Action<string, int> progress = null)
         {
