@@ -1,3 +1,5 @@
+// Stand-in: a small replacement for the maker's Inside.Cryptography library, which no registry serves;
+// written from PelsaRel's calls (Security(CryptProvider.AES_256), Encrypt, Decrypt), not the maker's code.
 using System;
 using System.IO;
 using System.Security.Cryptography;
