@@ -407,7 +407,10 @@ namespace PelsaRel.Handlers
                 return;
             }
 
+            // The status is refreshed before saving so the stored project reflects the edited
+            // settings.
             project.Status = ProjectController.TestarConfiguracaoProjeto(project, controller.Server);
+
             progress?.Invoke("Salvando Informações na Nuvem", 90);
 
             if (!SaveEditedProject(project))
@@ -416,6 +419,7 @@ namespace PelsaRel.Handlers
                 return;
             }
 
+            // AfterEdit runs only after the cloud save succeeds, and its result is ignored.
             AfterEdit(project, false);
             progress?.Invoke("Edição de projeto concluída", 100);
             finishEvent(true, "Sucesso");
