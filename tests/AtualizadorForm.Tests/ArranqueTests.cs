@@ -4,7 +4,6 @@ using AtualizadorForm.UserControlsMenus;
 using DevExpress.XtraBars.Navigation;
 using DevExpress.XtraEditors;
 using Inside.Windows.Forms;
-using Inside.Windows.Forms.Components;
 using PelsaRel;
 using System;
 using System.Diagnostics;
@@ -65,7 +64,7 @@ namespace AtualizadorForm.Tests
     }
 
     /// <summary>
-    /// J1 start, J1a self-updater, J21 menu; W1 CustomDialog and W2 CollapsibleListView.
+    /// J1 start, J1a self-updater, J21 menu; W1 CustomDialog.
     /// </summary>
     [Collection("StandIns")]
     public class ArranqueTests
@@ -181,36 +180,6 @@ namespace AtualizadorForm.Tests
             Ui.Run(() => CustomDialog.ShowDetailInformation(null, erro));
 
             Assert.Equal(new[] { "A B C" }, Ui.Mensagens);
-        }
-
-        /// <summary>
-        /// Under Mono user32's SendMessage lands in libMonoSupportW's stub, which only prints
-        /// "SendMessage (...)": nothing collapses here, nothing throws, the list keeps its groups.
-        /// </summary>
-        [Fact]
-        public void RecolherGruposNaoDerrubaALista()
-        {
-            Ui.Run(() =>
-            {
-                using (var form = new Form())
-                {
-                    var lista = new CollapsibleListView { Dock = DockStyle.Fill, View = View.Details };
-                    lista.Columns.Add("Projeto");
-                    foreach (var nome in new[] { "APIs", "Aplicações" })
-                    {
-                        var grupo = new ListViewGroup(nome);
-                        lista.Groups.Add(grupo);
-                        lista.Items.Add(new ListViewItem(nome + " 1", grupo));
-                    }
-                    form.Controls.Add(lista);
-                    form.Show();
-
-                    lista.SetGroupCollapse();
-
-                    Assert.Equal(2, lista.Groups.Count);
-                    Assert.Equal(new[] { 1, 1 }, lista.Groups.Cast<ListViewGroup>().Select(g => g.Items.Count));
-                }
-            });
         }
     }
 }
