@@ -73,16 +73,14 @@ static class Program
 
     static async Task ProcessQueueAsync()
     {
-        string id, tipo;
+        string id;
         List<string> ids;
         using (var c = Open())
         {
             // The program creates the tables on its first start.
             if (Sql(c, "SELECT name FROM sqlite_master WHERE type='table' AND name='Solicitacoes'").Count == 0) return;
-            var next = Sql(c, "SELECT Id, TipoSolicitacao FROM Solicitacoes ORDER BY SolicitadoEm LIMIT 1").FirstOrDefault();
-            if (next == null) return;
-            id = next.Split('|')[0];
-            tipo = next.Split('|')[1];
+            id = Sql(c, "SELECT Id FROM Solicitacoes ORDER BY SolicitadoEm LIMIT 1").FirstOrDefault();
+            if (id == null) return;
             Sql(c, "UPDATE Solicitacoes SET EmProcessamento = 1 WHERE Id = @Id", id);
             ids = Sql(c, "SELECT IdProjeto FROM ProjetosSolicitacao WHERE IdSolicitacao = @Id", id);
         }
@@ -91,10 +89,7 @@ static class Program
         // A failed request is logged and still removed, so the program does not wait for ever.
         try
         {
-            if (tipo == ((int)TipoSolicitacao.Atualizacao).ToString())
-                await UpdateProjectsAsync(ids);
-            else
-                LogsCyviRel.Write(LogLevels.Information, "CyviRelService", LogTypes.Information, $"Tipo de solicitação {tipo} ignorado");
+            await UpdateProjectsAsync(ids);
         }
         catch (Exception e)
         {

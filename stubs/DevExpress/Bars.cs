@@ -13,12 +13,7 @@ namespace DevExpress.XtraBars
 {
     public delegate void ItemClickEventHandler(object sender, ItemClickEventArgs e);
 
-    public class ItemClickEventArgs : EventArgs
-    {
-        public ItemClickEventArgs(BarItem item, BarItemLink link) { Item = item; Link = link; }
-        public BarItem Item { get; }
-        public BarItemLink Link { get; }
-    }
+    public class ItemClickEventArgs : EventArgs { }
 
     /// <summary>A command; every button showing it follows its Caption and Enabled.</summary>
     public class BarItem : Component
@@ -35,8 +30,7 @@ namespace DevExpress.XtraBars
         public bool VisibleInSearchMenu { get; set; } = true;
         public event ItemClickEventHandler ItemClick;
 
-        public void PerformClick() => OnClick(null);
-        internal void OnClick(BarItemLink link) { if (enabled) ItemClick?.Invoke(this, new ItemClickEventArgs(this, link)); }
+        public void PerformClick() { if (enabled) ItemClick?.Invoke(this, new ItemClickEventArgs()); }
     }
 
     public class BarButtonItem : BarItem
@@ -46,16 +40,15 @@ namespace DevExpress.XtraBars
 
     public class BarItemLink
     {
-        public BarItemLink(BarItem item, bool beginGroup) { Item = item; BeginGroup = beginGroup; }
+        public BarItemLink(BarItem item) { Item = item; }
         public BarItem Item { get; }
-        public bool BeginGroup { get; set; }
     }
 
     public class BarItemLinkCollection : DXCollection<BarItemLink>
     {
         public BarItemLink Add(BarItem item, bool beginGroup = false)
         {
-            var link = new BarItemLink(item, beginGroup);
+            var link = new BarItemLink(item);
             Add(link);
             return link;
         }
@@ -64,10 +57,10 @@ namespace DevExpress.XtraBars
 
 namespace DevExpress.XtraBars.Ribbon
 {
-    [Flags] public enum RibbonItemStyles { Default = 0, Large = 1, SmallWithText = 2, SmallWithoutText = 4, All = 7 }
-    public enum RibbonControlColorScheme { Default, Yellow, Blue, Green, Orange, Purple }
-    public enum ShowPageHeadersMode { Default, Show, Hide, ShowOnMultiplePages }
-    public enum RibbonQuickAccessToolbarLocation { Default, Above, Below, Hidden }
+    public enum RibbonItemStyles { Large, SmallWithText }
+    public enum RibbonControlColorScheme { Orange }
+    public enum ShowPageHeadersMode { Hide }
+    public enum RibbonQuickAccessToolbarLocation { Hidden }
 
     public class RibbonPageGroup
     {
@@ -136,7 +129,7 @@ namespace DevExpress.XtraBars.Ribbon
                     var item = link.Item;
                     var button = new Button { Text = item.Caption, Enabled = item.Enabled, ForeColor = SystemColors.ControlText };
                     button.Size = new Size(TextRenderer.MeasureText(item.Caption, button.Font).Width + 20, 26);
-                    button.Click += (s, e) => item.OnClick(link);
+                    button.Click += (s, e) => item.PerformClick();
                     item.Views.Add(button);
                     shown.Add(item);
                     Controls.Add(button);
@@ -226,15 +219,14 @@ namespace DevExpress.XtraBars.FluentDesignSystem
 
 namespace DevExpress.XtraBars.Navigation
 {
-    public enum ElementStyle { Group, Item }
+    public enum ElementStyle { Item }
     public enum HeaderElementType { Text, Image, HeaderControl, ContextButtons }
-    public enum ScrollBarMode { Default, Auto, Touch, Hidden }
-    public enum AccordionControlViewType { Standard, HamburgerMenu }
+    public enum ScrollBarMode { Touch }
+    public enum AccordionControlViewType { HamburgerMenu }
 
     public class HeaderElementInfo
     {
-        public HeaderElementInfo(HeaderElementType type) { Type = type; }
-        public HeaderElementType Type { get; }
+        public HeaderElementInfo(HeaderElementType type) { }
     }
 
     public class AccordionAppearances
@@ -247,29 +239,19 @@ namespace DevExpress.XtraBars.Navigation
         public AppearanceObject Default { get; } = new AppearanceObject();
     }
 
-    /// <summary>One entry of the menu; children show under it while Expanded.</summary>
+    /// <summary>One entry of the menu.</summary>
     public class AccordionControlElement
     {
         internal AccordionControl Control;
-        internal AccordionControlElement Parent;
-        bool visible = true, expanded;
+        bool visible = true;
         string text = "";
 
-        public AccordionControlElement()
-        {
-            Elements.Added = e => e.Parent = this;
-            Elements.Changed = Refresh;
-        }
-        public AccordionControlElement(ElementStyle style) : this() { Style = style; }
+        void Refresh() => Control?.Invalidate();
 
-        internal AccordionControl Owner => Control ?? Parent?.Owner;
-        void Refresh() => Owner?.Invalidate();
-
-        public DXCollection<AccordionControlElement> Elements { get; } = new DXCollection<AccordionControlElement>();
         public string Text { get => text; set { text = value ?? ""; Refresh(); } }
         public string Name { get; set; }
-        public ElementStyle Style { get; set; } = ElementStyle.Group;
-        public bool Expanded { get => expanded; set { expanded = value; Refresh(); } }
+        public ElementStyle Style { get; set; }
+        public bool Expanded { get; set; }
         public bool Visible
         {
             get => visible;
@@ -282,19 +264,13 @@ namespace DevExpress.XtraBars.Navigation
             }
         }
         public bool VisibleInFooter { get; set; } = true;
-        public object Tag { get; set; }
         public ImageOptions ImageOptions { get; } = new ImageOptions();
         public ElementAppearances Appearance { get; } = new ElementAppearances();
         public DXCollection<HeaderElementInfo> HeaderTemplate { get; } = new DXCollection<HeaderElementInfo>();
         public event EventHandler Click;
         public event EventHandler VisibleChanged;
 
-        /// <summary>Raises Click; a group also opens or closes.</summary>
-        public void PerformClick()
-        {
-            if (Style == ElementStyle.Group && Elements.Count > 0) Expanded = !Expanded;
-            Click?.Invoke(this, EventArgs.Empty);
-        }
+        public void PerformClick() => Click?.Invoke(this, EventArgs.Empty);
     }
 
     /// <summary>A vertical list of the visible elements' texts; a click raises the element's Click.</summary>
@@ -320,17 +296,12 @@ namespace DevExpress.XtraBars.Navigation
         IEnumerable<(AccordionControlElement element, Rectangle bounds, Font font)> Rows()
         {
             int y = 8;
-            var stack = new Stack<(AccordionControlElement, int)>(Elements.Reverse().Select(e => (e, 0)));
-            while (stack.Count > 0)
+            foreach (var e in Elements.Where(e => e.Visible))
             {
-                var (e, level) = stack.Pop();
-                if (!e.Visible) continue;
                 var font = e.Appearance.Default.Font ?? Appearance.AccordionControl.Font ?? Font;
                 int h = font.Height + 20;
                 yield return (e, new Rectangle(0, y, Width, h), font);
                 y += h;
-                if (e.Expanded)
-                    foreach (var child in e.Elements.Reverse()) stack.Push((child, level + 1));
             }
         }
 
@@ -339,8 +310,7 @@ namespace DevExpress.XtraBars.Navigation
             base.OnPaint(e);
             foreach (var (el, r, font) in Rows())
             {
-                int indent = 16;
-                for (var p = el.Parent; p != null; p = p.Parent) indent += 16;
+                const int indent = 16;
                 if (el == selected || el == hot)
                     using (var b = new SolidBrush(el == selected ? Color.FromArgb(200, 190, 220) : Color.FromArgb(220, 215, 230)))
                         e.Graphics.FillRectangle(b, r);

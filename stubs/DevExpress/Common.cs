@@ -11,7 +11,7 @@ using System.Windows.Forms;
 
 namespace DevExpress.Utils
 {
-    public enum DefaultBoolean { True, False, Default }
+    public enum DefaultBoolean { True, False }
 
     /// <summary>List with AddRange that tells its owner when an item is added or the list changes.</summary>
     public class DXCollection<T> : Collection<T>
@@ -29,8 +29,6 @@ namespace DevExpress.Utils
     {
         public bool UseFont { get; set; }
         public bool UseBackColor { get; set; }
-        public bool UseForeColor { get; set; }
-        public bool UseTextOptions { get; set; }
     }
 
     /// <summary>Font and colours; applied to the target control when one is given.</summary>
@@ -65,29 +63,18 @@ namespace DevExpress.Utils
     {
         public DXMouseEventArgs(MouseButtons buttons, int clicks, int x, int y, int delta) : base(buttons, clicks, x, y, delta) { }
         public bool Handled { get; set; }
-        public static DXMouseEventArgs GetMouseArgs(MouseEventArgs e) =>
-            e as DXMouseEventArgs ?? new DXMouseEventArgs(e.Button, e.Clicks, e.X, e.Y, e.Delta);
     }
 }
 
 namespace DevExpress.Utils.Svg
 {
-    /// <summary>Holds the SVG bytes; nothing here draws them.</summary>
+    /// <summary>An image read from the resources; nothing here draws it.</summary>
     [TypeConverter(typeof(SvgImageConverter))]
     public class SvgImage
     {
-        public SvgImage(byte[] data) { Data = data ?? new byte[0]; }
+        public SvgImage(byte[] data) { }
         /// <summary>Used by the .resources reader for a ResXFileRef to an .svg file.</summary>
-        public SvgImage(Stream stream) : this(ReadAll(stream)) { }
-        public byte[] Data { get; }
-        public static SvgImage FromStream(Stream stream) => new SvgImage(stream);
-        static byte[] ReadAll(Stream stream)
-        {
-            var ms = new MemoryStream();
-            stream.CopyTo(ms);
-            return ms.ToArray();
-        }
-        public static SvgImage FromFile(string path) => new SvgImage(File.ReadAllBytes(path));
+        public SvgImage(Stream stream) { }
     }
 
     /// <summary>Lets a preserialized .resources entry (bytes of an .svg file) become an SvgImage.</summary>
@@ -115,12 +102,7 @@ namespace DevExpress.Data
 {
     public delegate void SelectionChangedEventHandler(object sender, SelectionChangedEventArgs e);
 
-    public class SelectionChangedEventArgs : EventArgs
-    {
-        public SelectionChangedEventArgs(CollectionChangeAction action, int controllerRow) { Action = action; ControllerRow = controllerRow; }
-        public CollectionChangeAction Action { get; }
-        public int ControllerRow { get; }
-    }
+    public class SelectionChangedEventArgs : EventArgs { }
 }
 
 namespace DevExpress.Data.Mask

@@ -15,22 +15,13 @@ using DevExpress.XtraEditors.Repository;
 
 namespace DevExpress.XtraEditors.Controls
 {
-    public enum BorderStyles { NoBorder, Simple, Flat, HotFlat, UltraFlat, Style3D, Office2003, Default }
-    public enum ButtonPredefines { Glyph, Close, Ellipsis, Delete, Search, Combo }
+    public enum BorderStyles { NoBorder, Default }
+    public enum ButtonPredefines { Combo }
 
+    /// <summary>A drop-down button of a LookUpEdit; the combo box draws its own.</summary>
     public class EditorButton
     {
-        public EditorButton() { }
-        public EditorButton(ButtonPredefines kind) { Kind = kind; }
-        public ButtonPredefines Kind { get; set; }
-    }
-
-    /// <summary>Old and new value of an edit; EditValueChanged passes it as its EventArgs.</summary>
-    public class ChangingEventArgs : CancelEventArgs
-    {
-        public ChangingEventArgs(object oldValue, object newValue) { OldValue = oldValue; NewValue = newValue; }
-        public object OldValue { get; }
-        public object NewValue { get; set; }
+        public EditorButton(ButtonPredefines kind) { }
     }
 }
 
@@ -93,10 +84,6 @@ namespace DevExpress.XtraEditors.Repository
         readonly ProgressBar bar;
         public RepositoryItemProgressBar(ProgressBar bar) { this.bar = bar; }
         public int Maximum { get => bar.Maximum; set => bar.Maximum = value; }
-        public int Minimum { get => bar.Minimum; set => bar.Minimum = value; }
-        public int Step { get => bar.Step; set => bar.Step = value; }
-        public bool ShowTitle { get; set; }
-        public bool PercentView { get; set; }
     }
 
     public class LookUpColumnInfo
@@ -147,7 +134,6 @@ namespace DevExpress.XtraEditors
     public class IconOptions
     {
         public Image Image { get; set; }
-        public Icon Icon { get; set; }
     }
 
     public class XtraForm : Form
@@ -182,13 +168,10 @@ namespace DevExpress.XtraEditors
         public void EndInit() { }
     }
 
-    public enum LabelAutoSizeMode { Default, None, Horizontal, Vertical }
-
     public class LabelControl : Label
     {
         public LabelControl() { AutoSize = true; Appearance = new AppearanceObject(this); }
         public AppearanceObject Appearance { get; }
-        public LabelAutoSizeMode AutoSizeMode { get => AutoSize ? LabelAutoSizeMode.Default : LabelAutoSizeMode.None; set => AutoSize = value != LabelAutoSizeMode.None; }
     }
 
     public class SimpleButton : Button
@@ -226,7 +209,6 @@ namespace DevExpress.XtraEditors
         readonly TextBox box = new TextBox { Dock = DockStyle.Top };
         readonly Label caption = new Label { Dock = DockStyle.Top, Visible = false, ForeColor = Color.DimGray, TextAlign = ContentAlignment.MiddleLeft };
         const int CaptionHeight = 14;
-        string last = "";
 
         public TextEdit()
         {
@@ -234,13 +216,7 @@ namespace DevExpress.XtraEditors
             Controls.Add(box);
             Controls.Add(caption);
             Size = new Size(100, 20);
-            box.TextChanged += (s, e) =>
-            {
-                var old = last;
-                last = box.Text;
-                OnTextChanged(e);
-                EditValueChanged?.Invoke(this, new ChangingEventArgs(old, last));
-            };
+            box.TextChanged += (s, e) => OnTextChanged(e);
             box.KeyPress += (s, e) =>
             {
                 if (Properties.Numeric && !char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar)) e.Handled = true;
@@ -272,8 +248,6 @@ namespace DevExpress.XtraEditors
         [Browsable(true)]
         public override string Text { get => box.Text; set => box.Text = value ?? ""; }
         public object EditValue { get => box.Text; set => Text = Convert.ToString(value, CultureInfo.CurrentCulture); }
-        /// <summary>Raised on every text change; its EventArgs is a ChangingEventArgs (OldValue, NewValue).</summary>
-        public event EventHandler EditValueChanged;
         protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); box.Focus(); }
     }
 
@@ -286,8 +260,6 @@ namespace DevExpress.XtraEditors
         }
         public RepositoryItemCheckEdit Properties { get; }
         public object EditValue { get => Checked; set => Checked = value != null && Convert.ToBoolean(value); }
-        public event EventHandler EditValueChanged;
-        protected override void OnCheckedChanged(EventArgs e) { base.OnCheckedChanged(e); EditValueChanged?.Invoke(this, e); }
     }
 
     /// <summary>Drop-down list filled from Properties.DataSource; EditValue is the chosen item's ValueMember
@@ -319,10 +291,9 @@ namespace DevExpress.XtraEditors
             set
             {
                 if (Equals(value, this.value)) return;
-                var old = this.value;
                 this.value = value;
                 SelectCurrent();
-                EditValueChanged?.Invoke(this, new ChangingEventArgs(old, value));
+                EditValueChanged?.Invoke(this, EventArgs.Empty);
             }
         }
 

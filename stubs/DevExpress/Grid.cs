@@ -34,14 +34,12 @@ namespace DevExpress.XtraGrid
         public BaseView MainView
         {
             get => mainView;
-            set { mainView = value; if (value == null) return; value.GridControl = this; if (dataSource != null) View?.Bind(true); }
+            set { mainView = value; if (value == null) return; value.GridControl = this; if (dataSource != null) View?.Bind(); }
         }
         public DXCollection<BaseView> ViewCollection { get; } = new DXCollection<BaseView>();
         public object MenuManager { get; set; }
         /// <summary>Setting it shows the new rows and clears the selection.</summary>
-        public object DataSource { get => dataSource; set { dataSource = value; View?.Bind(true); } }
-        /// <summary>Re-reads the rows of the same source, keeping the selection.</summary>
-        public void RefreshDataSource() => View?.Bind(false);
+        public object DataSource { get => dataSource; set { dataSource = value; View?.Bind(); } }
         public void BeginInit() { }
         public void EndInit() => View?.Build();
     }
@@ -100,12 +98,6 @@ namespace DevExpress.XtraGrid
 
 namespace DevExpress.XtraGrid.Columns
 {
-    public class OptionsColumn
-    {
-        public bool AllowEdit { get; set; } = true;
-        public bool ReadOnly { get; set; }
-    }
-
     public class GridColumn
     {
         internal GridView View;
@@ -130,29 +122,16 @@ namespace DevExpress.XtraGrid.Columns
         public int Width { get => width; set { width = value; Changed(); } }
         public int MinWidth { get => minWidth; set { minWidth = value; Changed(); } }
         public int MaxWidth { get => maxWidth; set { maxWidth = value; Changed(); } }
-        public OptionsColumn OptionsColumn { get; } = new OptionsColumn();
     }
 
-    public class GridColumnCollection : DXCollection<GridColumn>
-    {
-        public GridColumn this[string fieldName] => this.FirstOrDefault(c => c.FieldName == fieldName);
-    }
+    public class GridColumnCollection : DXCollection<GridColumn> { }
 }
 
 namespace DevExpress.XtraGrid.Views.Base
 {
     public delegate void FocusedRowChangedEventHandler(object sender, FocusedRowChangedEventArgs e);
 
-    public class FocusedRowChangedEventArgs : EventArgs
-    {
-        public FocusedRowChangedEventArgs(int prevFocusedRowHandle, int focusedRowHandle)
-        {
-            PrevFocusedRowHandle = prevFocusedRowHandle;
-            FocusedRowHandle = focusedRowHandle;
-        }
-        public int PrevFocusedRowHandle { get; }
-        public int FocusedRowHandle { get; }
-    }
+    public class FocusedRowChangedEventArgs : EventArgs { }
 
     public class BaseView : Component, ISupportInitialize
     {
@@ -169,12 +148,11 @@ namespace DevExpress.XtraGrid.Views.Base
 
 namespace DevExpress.XtraGrid.Views.Grid
 {
-    public enum GridMultiSelectMode { RowSelect, CellSelect, CheckBoxRowSelect }
+    public enum GridMultiSelectMode { CheckBoxRowSelect }
 
     public class GridOptionsBehavior
     {
         public bool Editable { get; set; } = true;
-        public bool ReadOnly { get; set; }
     }
 
     public class GridOptionsSelection
@@ -184,13 +162,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         GridMultiSelectMode mode;
         public bool MultiSelect { get => multiSelect; set { multiSelect = value; Changed?.Invoke(); } }
         public GridMultiSelectMode MultiSelectMode { get => mode; set { mode = value; Changed?.Invoke(); } }
-        public bool EnableAppearanceFocusedCell { get; set; } = true;
-    }
-
-    public class GridOptionsView
-    {
-        public bool ShowGroupPanel { get; set; } = true;
-        public bool ShowIndicator { get; set; } = true;
     }
 
     /// <summary>Rows of GridControl.DataSource in the visible columns (by FieldName, headed by Caption).
@@ -216,7 +187,6 @@ namespace DevExpress.XtraGrid.Views.Grid
         public string GroupPanelText { get; set; }
         public GridOptionsBehavior OptionsBehavior { get; } = new GridOptionsBehavior();
         public GridOptionsSelection OptionsSelection { get; } = new GridOptionsSelection();
-        public GridOptionsView OptionsView { get; } = new GridOptionsView();
         public event Data.SelectionChangedEventHandler SelectionChanged;
         public event FocusedRowChangedEventHandler FocusedRowChanged;
         /// <summary>Raised before the grid's own handling, with a DXMouseEventArgs; Handled skips that handling.</summary>
@@ -230,11 +200,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         public int RowCount => rows.Count;
         public int SelectedRowsCount => selected.Count;
         public int[] GetSelectedRows() => selected.OrderBy(i => i).ToArray();
-        public bool IsRowSelected(int rowHandle) => selected.Contains(rowHandle);
         public object GetRow(int rowHandle) => Valid(rowHandle) ? rows[rowHandle] : null;
-        public object GetFocusedRow() => GetRow(focused);
-        public object GetRowCellValue(int rowHandle, string fieldName) => Value(GetRow(rowHandle), fieldName);
-        public void RefreshData() => Bind(false);
 
         public void SelectRow(int rowHandle)
         {
@@ -275,12 +241,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 info.RowHandle = hit.RowIndex;
                 info.Column = column;
             }
-            else if (hit.Type == DataGridViewHitTestType.ColumnHeader)
-            {
-                info.HitTest = GridHitTest.Column;
-                info.Column = column;
-            }
-            else if (Table.ClientRectangle.Contains(pt)) info.HitTest = GridHitTest.EmptyRow;
             return info;
         }
 
@@ -331,7 +291,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             }
             PaintRow(prev);
             PaintRow(row);
-            FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(prev, row));
+            FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs());
         }
 
         void PlaceCurrentCell()
@@ -348,7 +308,7 @@ namespace DevExpress.XtraGrid.Views.Grid
         {
             if (action == CollectionChangeAction.Refresh) for (int i = 0; i < rows.Count; i++) PaintRow(i);
             else PaintRow(rowHandle);
-            SelectionChanged?.Invoke(this, new Data.SelectionChangedEventArgs(action, rowHandle));
+            SelectionChanged?.Invoke(this, new Data.SelectionChangedEventArgs());
         }
 
         void PaintRow(int i)
@@ -365,8 +325,8 @@ namespace DevExpress.XtraGrid.Views.Grid
 
         internal void ColumnsChanged() { if (!quiet && initCount == 0) Build(); }
 
-        /// <summary>Reads the rows of GridControl.DataSource; reset clears the selection and focuses row 0.</summary>
-        internal void Bind(bool reset)
+        /// <summary>Reads the rows of GridControl.DataSource, clears the selection and focuses row 0.</summary>
+        internal void Bind()
         {
             var source = GridControl?.DataSource;
             rows = source != null && ListBindingHelper.GetList(source) is IEnumerable list ? list.Cast<object>().ToList() : new List<object>();
@@ -378,13 +338,13 @@ namespace DevExpress.XtraGrid.Views.Grid
                 quiet = false;
             }
             int selectedBefore = selected.Count, prev = focused;
-            if (reset) selected.Clear(); else selected.RemoveWhere(i => i >= rows.Count);
-            focused = rows.Count == 0 ? GridControl.InvalidRowHandle : reset || prev < 0 ? 0 : Math.Min(prev, rows.Count - 1);
+            selected.Clear();
+            focused = rows.Count == 0 ? GridControl.InvalidRowHandle : 0;
             if (!OptionsSelection.MultiSelect) { selected.Clear(); if (focused >= 0) selected.Add(focused); }
             Build();
-            if (focused != prev) FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs(prev, focused));
+            if (focused != prev) FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs());
             if (OptionsSelection.MultiSelect && selected.Count != selectedBefore)
-                SelectionChanged?.Invoke(this, new Data.SelectionChangedEventArgs(CollectionChangeAction.Refresh, GridControl.InvalidRowHandle));
+                SelectionChanged?.Invoke(this, new Data.SelectionChangedEventArgs());
         }
 
         /// <summary>Recreates the table's columns and rows.</summary>
@@ -411,7 +371,6 @@ namespace DevExpress.XtraGrid.Views.Grid
                 var sample = rows.Select(r => Value(r, c.FieldName)).FirstOrDefault(v => v != null);
                 DataGridViewColumn col =
                     typeof(Image).IsAssignableFrom(type) || sample is Image ? new DataGridViewImageColumn { ImageLayout = DataGridViewImageCellLayout.Zoom }
-                    : type == typeof(bool) || sample is bool ? new DataGridViewCheckBoxColumn()
                     : (DataGridViewColumn)new DataGridViewTextBoxColumn();
                 if (col is DataGridViewImageColumn) col.DefaultCellStyle.NullValue = null;
                 col.HeaderText = c.Caption;
@@ -438,14 +397,12 @@ namespace DevExpress.XtraGrid.Views.Grid
 
 namespace DevExpress.XtraGrid.Views.Grid.ViewInfo
 {
-    public enum GridHitTest { None, RowCell, Column, EmptyRow }
+    public enum GridHitTest { None, RowCell }
 
     public class GridHitInfo
     {
         public GridHitTest HitTest { get; set; }
         public int RowHandle { get; set; } = GridControl.InvalidRowHandle;
         public GridColumn Column { get; set; }
-        public bool InRow => RowHandle != GridControl.InvalidRowHandle;
-        public bool InRowCell => HitTest == GridHitTest.RowCell;
     }
 }

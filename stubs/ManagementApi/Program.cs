@@ -2,7 +2,7 @@
 // api.updates.example) and Backblaze B2 (api.backblazeb2.com) with one small local HTTP server on
 // 127.0.0.1. It is not the vendor's product: it keeps servers, databases, projects, scheduled
 // updates, backups and B2 uploads in a JSON state file and serves packages built from the folders
-// under packages/. Usage: mono ManagementApiStandIn.exe [--port 5080] [--state FILE] [--packages DIR]
+// under packages/ beside the exe. Usage: mono ManagementApiStandIn.exe [--port 5080] [--state FILE]
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -14,7 +14,6 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using System.Text.RegularExpressions;
 using System.Threading;
 
 namespace ManagementApiStandIn
@@ -42,18 +41,17 @@ namespace ManagementApiStandIn
         static int Main(string[] args)
         {
             int port = 5080;
-            string state = "managementapi-state.json", pkg = null;
+            string state = "managementapi-state.json";
             for (int i = 0; i + 1 < args.Length; i += 2)
             {
                 if (args[i] == "--port") port = int.Parse(args[i + 1]);
                 else if (args[i] == "--state") state = args[i + 1];
-                else if (args[i] == "--packages") pkg = args[i + 1];
-                else { Console.Error.WriteLine("usage: ManagementApiStandIn.exe [--port N] [--state FILE] [--packages DIR]"); return 2; }
+                else { Console.Error.WriteLine("usage: ManagementApiStandIn.exe [--port N] [--state FILE]"); return 2; }
             }
             Base = "http://127.0.0.1:" + port;
             StatePath = Path.GetFullPath(state);
             B2Dir = Path.Combine(Path.GetDirectoryName(StatePath), Path.GetFileNameWithoutExtension(StatePath) + "-b2");
-            PkgDir = Path.GetFullPath(pkg ?? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "packages"));
+            PkgDir = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "packages");
             Directory.CreateDirectory(B2Dir);
             lock (Lock) { Load(); Save(); }
 
@@ -106,7 +104,7 @@ namespace ManagementApiStandIn
             int code = 200;
             byte[] bytes;
             string type = "application/json; charset=utf-8";
-            string path = Regex.Replace(q.Url.AbsolutePath, "/+", "/").TrimEnd('/');
+            string path = q.Url.AbsolutePath;
             bool b2 = path.StartsWith("/b2api/", StringComparison.OrdinalIgnoreCase);
             try
             {
@@ -136,32 +134,18 @@ namespace ManagementApiStandIn
             catch (Exception e) { Console.WriteLine("write failed: " + e.Message); }
         }
 
-        // A body sent as an already-serialized string may also arrive as a JSON string literal;
-        // both forms are accepted.
         static JObject Body(HttpListenerRequest q)
         {
-            string text;
-            using (var r = new StreamReader(q.InputStream, Encoding.UTF8)) text = r.ReadToEnd();
-            if (string.IsNullOrWhiteSpace(text)) return new JObject();
-            var t = Parse(text);
-            if (t.Type == JTokenType.String) t = Parse((string)t);
-            return t as JObject ?? throw new HttpError(400, "Corpo da requisição inválido.");
+            using (var r = new StreamReader(q.InputStream, Encoding.UTF8)) return (JObject)Parse(r.ReadToEnd());
         }
 
-        // Field names are matched ignoring case: RestSharp's own serializer sends PascalCase names.
-        static JToken Get(JObject o, params string[] names)
-        {
-            foreach (var n in names)
-            {
-                var t = o.GetValue(n, StringComparison.OrdinalIgnoreCase);
-                if (t != null) return t;
-            }
-            return null;
-        }
+        // Field names are matched ignoring case: RestSharp's own serializer (bodies passed to
+        // AddJsonBody as objects) and inputs without JsonProperty names send PascalCase names.
+        static JToken Get(JObject o, string name) => o.GetValue(name, StringComparison.OrdinalIgnoreCase);
 
-        static string Str(JObject o, params string[] names)
+        static string Str(JObject o, string name)
         {
-            var t = Get(o, names);
+            var t = Get(o, name);
             return t == null || t.Type == JTokenType.Null ? null : t.ToString();
         }
 
@@ -189,21 +173,20 @@ namespace ManagementApiStandIn
 
         static JObject Server(string id)
         {
-            var s = ((JArray)S["servers"]).OfType<JObject>().FirstOrDefault(x => !string.IsNullOrEmpty(id) && (string)x["serverId"] == id);
+            var s = ((JArray)S["servers"]).OfType<JObject>().FirstOrDefault(x => (string)x["serverId"] == id);
             return s ?? throw new HttpError(400, $"Servidor '{id}' não encontrado.");
         }
 
         static JObject Find(JObject server, string list, string key, string id, string what)
         {
-            var o = ((JArray)server[list]).OfType<JObject>().FirstOrDefault(x => id != null && (string)x[key] == id);
+            var o = ((JArray)server[list]).OfType<JObject>().FirstOrDefault(x => (string)x[key] == id);
             return o ?? throw new HttpError(400, $"{what} '{id}' não existe neste servidor.");
         }
 
         static void MergeUnits(JObject server, JToken units)
         {
-            if (!(units is JArray a)) return;
             var all = ((JArray)server["units"]).Select(x => (int)x).ToList();
-            foreach (var u in a.Where(x => x.Type == JTokenType.Integer).Select(x => (int)x))
+            foreach (var u in units.Select(x => (int)x))
                 if (!all.Contains(u)) all.Add(u);
             server["units"] = new JArray(all);
         }
@@ -227,7 +210,7 @@ namespace ManagementApiStandIn
             // Routes carrying ids in the URL: servers/{0}/updateproject/{1}, servers/{0}/updatedatabase/{1}, servers/{0}/update-ip
             if (seg.Length >= 5 && seg[2] == "servers" && m == "PUT")
             {
-                var action = seg[4].ToLowerInvariant();
+                var action = seg[4];
                 if (seg.Length == 6 && (action == "updateproject" || action == "updatedatabase") || seg.Length == 5 && action == "update-ip")
                 {
                     route = "PUT servers/{id}/" + action + (seg.Length == 6 ? "/{id}" : "");
@@ -254,11 +237,11 @@ namespace ManagementApiStandIn
                     return Ok("Healthy");
 
                 case "GET projects/projectlist":
-                    var list = (q.QueryString.GetValues("projectIds") ?? new string[0]).Select(Project).Where(x => x != null);
+                    var list = q.QueryString.GetValues("projectIds").Select(Project).Where(x => x != null);
                     return Ok(new JArray(list));
 
                 case "GET servers/getcurrentserver":
-                    s = servers.OfType<JObject>().FirstOrDefault(x => !string.IsNullOrEmpty(sid) && (string)x["serverId"] == sid);
+                    s = servers.OfType<JObject>().FirstOrDefault(x => (string)x["serverId"] == sid);
                     return s != null ? Ok(s) : throw new HttpError(404, $"Servidor '{sid}' não encontrado.");
 
                 case "GET servers/recoverserverid":
@@ -273,8 +256,8 @@ namespace ManagementApiStandIn
                 case "POST servers/newserver":
                     s = new JObject
                     {
-                        ["serverId"] = NewId(), ["user"] = Str(b, "user") ?? "", ["internal"] = Get(b, "internal")?.Type == JTokenType.Boolean && (bool)Get(b, "internal"),
-                        ["units"] = new JArray(), ["dllVersion"] = Str(b, "dllVersion") ?? "", ["formVersion"] = "", ["serverNickname"] = "", ["lastCheck"] = null,
+                        ["serverId"] = NewId(), ["user"] = Str(b, "user") ?? "", ["internal"] = (bool)Get(b, "internal"),
+                        ["units"] = new JArray(), ["dllVersion"] = Str(b, "dllVersion"), ["formVersion"] = "", ["serverNickname"] = "", ["lastCheck"] = null,
                         ["updaterStatus"] = false, ["guardianStatus"] = false, ["maxDegreeOfParallelism"] = new JObject { ["task"] = 1, ["projectUpdate"] = 1 },
                         ["ip"] = null, ["databases"] = new JArray(), ["projects"] = new JArray(), ["ScheduledUpdates"] = new JArray(),
                     };
@@ -283,29 +266,25 @@ namespace ManagementApiStandIn
                     return Ok(new JObject { ["id"] = s["serverId"] });
 
                 case "PUT servers/updatelastcheck":
-                    Server(sid)["lastCheck"] = Get(b, "lastCheck")?.DeepClone();
+                    Server(sid)["lastCheck"] = Get(b, "lastCheck").DeepClone();
                     return Ok();
 
                 case "PUT servers/updateservicesstatus":
                     s = Server(sid);
-                    s["updaterStatus"] = Get(b, "updaterStatus")?.Type == JTokenType.Boolean && (bool)Get(b, "updaterStatus");
-                    s["guardianStatus"] = Get(b, "guardianStatus")?.Type == JTokenType.Boolean && (bool)Get(b, "guardianStatus");
+                    s["updaterStatus"] = (bool)Get(b, "updaterStatus");
+                    s["guardianStatus"] = (bool)Get(b, "guardianStatus");
                     return Ok();
 
                 case "PUT servers/updateservernickname":
-                    Server(sid)["serverNickname"] = Str(b, "nickname") ?? "";
+                    Server(sid)["serverNickname"] = Str(b, "nickname");
                     return Ok();
 
                 case "PUT servers/updatemaxdegreeofparallelism":
                     Server(sid)["maxDegreeOfParallelism"] = new JObject
                     {
-                        ["task"] = Get(b, "maxDegreeOfParallelismTask")?.DeepClone() ?? 1,
-                        ["projectUpdate"] = Get(b, "maxDegreeOfParallelismProject")?.DeepClone() ?? 1,
+                        ["task"] = Get(b, "maxDegreeOfParallelismTask").DeepClone(),
+                        ["projectUpdate"] = Get(b, "maxDegreeOfParallelismProject").DeepClone(),
                     };
-                    return Ok();
-
-                case "PUT servers/updatedllversion":
-                    Server(sid)["dllVersion"] = Str(b, "dllVersion");
                     return Ok();
 
                 case "PUT servers/updateformversion":
@@ -320,7 +299,7 @@ namespace ManagementApiStandIn
                     s = Server(sid);
                     o = new JObject { ["databaseId"] = NewId() };
                     Copy(b, o, DatabaseFields.Take(5));
-                    Default(o, "units", new int[0], "BackupSettings", null, "Status", true);
+                    Default(o, "BackupSettings", null, "Status", true);
                     ((JArray)s["databases"]).Add(o);
                     MergeUnits(s, o["units"]);
                     return Ok(o["databaseId"]);
@@ -329,7 +308,6 @@ namespace ManagementApiStandIn
                     s = Server(sid);
                     o = Find(s, "databases", "databaseId", seg[5], "Banco de dados");
                     Copy(b, o, DatabaseFields);
-                    Default(o, "units", new int[0], "Status", true);
                     MergeUnits(s, o["units"]);
                     return Ok();
 
@@ -340,12 +318,12 @@ namespace ManagementApiStandIn
 
                 case "PUT servers/savebackupconfig":
                     s = Server(sid);
-                    o = Find(s, "databases", "databaseId", q.Headers["databaseId"] ?? Str(b, "DataBaseId"), "Banco de dados");
+                    o = Find(s, "databases", "databaseId", q.Headers["databaseId"], "Banco de dados");
                     o["BackupSettings"] = new JObject
                     {
                         ["directory"] = Str(b, "directory"),
                         ["tempDirectory"] = Str(b, "tempDirectory"),
-                        ["schedules"] = Get(b, "schedules")?.DeepClone() ?? new JArray(),
+                        ["schedules"] = Get(b, "schedules").DeepClone(),
                     };
                     return Ok();
 
@@ -363,7 +341,6 @@ namespace ManagementApiStandIn
                     o = new JObject { ["clientProjectId"] = NewId() };
                     Copy(b, o, ProjectFields);
                     Default(o, "status", true, "currentHash", null);
-                    DefaultProject(o);
                     ((JArray)s["projects"]).Add(o);
                     return Ok(o["clientProjectId"]);
 
@@ -372,14 +349,12 @@ namespace ManagementApiStandIn
                     o = Find(s, "projects", "clientProjectId", seg[5], "Projeto");
                     RequireDatabase(s, Str(b, "dataBase"));
                     Copy(b, o, ProjectFields);
-                    DefaultProject(o);
                     return Ok();
 
                 case "PUT servers/updateversionproject":
                     s = Server(sid);
                     o = Find(s, "projects", "clientProjectId", Str(b, "clientProjectId"), "Projeto");
                     Copy(b, o, new[] { "currentVersion", "lastUpdate" });
-                    DefaultProject(o);
                     return Ok();
 
                 case "PUT servers/updatedatabaseproject":
@@ -396,24 +371,22 @@ namespace ManagementApiStandIn
 
                 case "PUT servers/addscheduledupdate":
                     s = Server(sid);
-                    var scheduledId = q.Headers["scheduledId"] ?? Str(b, "scheduledId") ?? NewId();
+                    var scheduledId = q.Headers["scheduledId"];
                     RequireDatabase(s, Str(b, "databaseId"));
-                    var updates = (JArray)s["ScheduledUpdates"];
-                    updates.OfType<JObject>().Where(x => (string)x["scheduledId"] == scheduledId).ToList().ForEach(x => x.Remove());
-                    updates.Add(new JObject
+                    ((JArray)s["ScheduledUpdates"]).Add(new JObject
                     {
                         ["scheduledId"] = scheduledId,
                         ["databaseId"] = Str(b, "databaseId"),
-                        ["projectsId"] = Get(b, "projectIds", "projectsId")?.DeepClone() ?? new JArray(),
+                        ["projectsId"] = Get(b, "projectIds").DeepClone(),
                     });
                     return Ok(scheduledId);
 
                 // The completed project ids leave the entry; the entry itself goes on removal.
                 case "PUT servers/updatescheduledupdates":
                     s = Server(sid);
-                    o = Find(s, "ScheduledUpdates", "scheduledId", Str(b, "scheduledUpdateId", "scheduledId"), "Atualização agendada");
-                    var done = (Get(b, "completedUpdates") as JArray)?.Select(x => x.ToString()).ToList() ?? new List<string>();
-                    var left = (o["projectsId"] as JArray ?? new JArray()).Where(x => !done.Contains(x.ToString())).ToList();
+                    o = Find(s, "ScheduledUpdates", "scheduledId", Str(b, "scheduledId"), "Atualização agendada");
+                    var done = Get(b, "completedUpdates").Select(x => x.ToString()).ToList();
+                    var left = o["projectsId"].Where(x => !done.Contains(x.ToString())).ToList();
                     o["projectsId"] = new JArray(left);
                     return Ok();
 
@@ -425,21 +398,17 @@ namespace ManagementApiStandIn
             throw new HttpError(404, "Recurso não encontrado: " + route);
         }
 
-        static void DefaultProject(JObject p) =>
-            Default(p, "lastUpdate", "0001-01-01T00:00:00", "port", 0, "useSubdomain", false, "subdomainPort", 0, "status", true);
-
         // ---------- packages ----------
 
         static bool IsVersionFile(string f) => Path.GetFileName(f).EndsWith("Version.txt", StringComparison.OrdinalIgnoreCase);
 
         // Published version: the state's "versions" entry if there is one, else the first line of
-        // the package's *Version.txt, else 1.0.0.0. The certificate's version is its thumbprint.
+        // the package's *Version.txt. The certificate's version is its thumbprint.
         static string Published(string id, string dir)
         {
             var v = (string)S["versions"][id];
             if (v != null) return v.Trim();
-            var vf = Directory.GetFiles(dir).FirstOrDefault(IsVersionFile);
-            return vf != null ? File.ReadLines(vf).FirstOrDefault()?.Trim() ?? "1.0.0.0" : "1.0.0.0";
+            return File.ReadLines(Directory.GetFiles(dir).First(IsVersionFile)).First().Trim();
         }
 
         static JObject Project(string id)
@@ -449,8 +418,7 @@ namespace ManagementApiStandIn
             string version, url;
             if (Raw.Contains(id))
             {
-                var file = Directory.GetFiles(dir).OrderBy(x => x).FirstOrDefault();
-                if (file == null) return null;
+                var file = Directory.GetFiles(dir).OrderBy(x => x).First();
                 url = $"{Base}/packages/{Uri.EscapeDataString(id)}/{Uri.EscapeDataString(Path.GetFileName(file))}";
                 version = file.EndsWith(".pfx", StringComparison.OrdinalIgnoreCase)
                     ? new X509Certificate2(File.ReadAllBytes(file), PfxPassword).Thumbprint.ToUpperInvariant()
@@ -511,14 +479,14 @@ namespace ManagementApiStandIn
         static void Authorize(HttpListenerRequest q)
         {
             lock (Tokens)
-                if (!Tokens.Contains(q.Headers["Authorization"] ?? ""))
+                if (!Tokens.Contains(q.Headers["Authorization"]))
                     throw new HttpError(401, "Invalid authorization token", "bad_auth_token");
         }
 
         static JToken B2(HttpListenerRequest q, string path)
         {
             var seg = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
-            var op = seg.Length >= 3 ? seg[2] : "";
+            var op = seg[2];
             if (op == "b2_authorize_account")
             {
                 var auth = q.Headers["Authorization"] ?? "";
@@ -582,7 +550,7 @@ namespace ManagementApiStandIn
                     case "b2_start_large_file":
                         if (Str(b, "bucketId") != (string)bucket["bucketId"]) throw new HttpError(400, "Invalid bucketId");
                         if (string.IsNullOrEmpty(Str(b, "fileName"))) throw new HttpError(400, "fileName is required");
-                        result = new JObject { ["fileId"] = NewId(), ["fileName"] = Str(b, "fileName"), ["bucketId"] = bucket["bucketId"], ["contentType"] = Str(b, "contentType") ?? "b2/x-auto", ["action"] = "start" };
+                        result = new JObject { ["fileId"] = NewId(), ["fileName"] = Str(b, "fileName"), ["bucketId"] = bucket["bucketId"], ["contentType"] = Str(b, "contentType"), ["action"] = "start" };
                         large[(string)result["fileId"]] = new JObject { ["file"] = result.DeepClone(), ["parts"] = new JObject() };
                         Save();
                         return result;
@@ -595,7 +563,7 @@ namespace ManagementApiStandIn
                     case "b2_finish_large_file":
                         fileId = Str(b, "fileId");
                         if (fileId == null || !(large[fileId] is JObject lf)) throw new HttpError(400, "Unknown large file: " + fileId);
-                        var sent = (Get(b, "partSha1Array") as JArray)?.Select(x => x.ToString().ToLowerInvariant()).ToList() ?? new List<string>();
+                        var sent = Get(b, "partSha1Array").Select(x => x.ToString()).ToList();
                         var parts = (JObject)lf["parts"];
                         if (sent.Count == 0 || sent.Count != parts.Count) throw new HttpError(400, $"Expected {parts.Count} part hashes, got {sent.Count}");
                         for (int n = 1; n <= sent.Count; n++)
@@ -622,9 +590,9 @@ namespace ManagementApiStandIn
 
         static JObject Store(HttpListenerRequest q, string[] seg, string op, string tmp, string sha1, long length)
         {
-            var expected = (q.Headers["X-Bz-Content-Sha1"] ?? "").Trim().ToLowerInvariant();
+            var expected = q.Headers["X-Bz-Content-Sha1"];
             if (expected != sha1) throw new HttpError(400, $"Sha1 did not match data received (header {expected}, data {sha1})");
-            var id = seg.Length >= 4 ? seg[3] : "";
+            var id = seg[3];
             lock (Lock)
             {
                 Load();
@@ -632,12 +600,12 @@ namespace ManagementApiStandIn
                 if (op == "b2_upload_file")
                 {
                     if (id != (string)S["bucket"]["bucketId"]) throw new HttpError(400, "Invalid bucketId");
-                    var name = Uri.UnescapeDataString(q.Headers["X-Bz-File-Name"] ?? "");
+                    var name = Uri.UnescapeDataString(q.Headers["X-Bz-File-Name"]);
                     if (name == "") throw new HttpError(400, "X-Bz-File-Name is required");
                     result = new JObject
                     {
                         ["action"] = "upload", ["fileId"] = NewId(), ["fileName"] = name, ["bucketId"] = id,
-                        ["contentSha1"] = sha1, ["contentLength"] = length, ["contentType"] = q.ContentType ?? "b2/x-auto",
+                        ["contentSha1"] = sha1, ["contentLength"] = length, ["contentType"] = q.ContentType,
                         ["uploadTimestamp"] = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(),
                     };
                     result["path"] = Path.Combine(B2Dir, (string)result["fileId"]);
@@ -649,7 +617,6 @@ namespace ManagementApiStandIn
                     if (!(S["largeFiles"][id] is JObject lf)) throw new HttpError(400, "Unknown large file: " + id);
                     if (!int.TryParse(q.Headers["X-Bz-Part-Number"], out var n) || n < 1 || n > 10000) throw new HttpError(400, "Invalid X-Bz-Part-Number");
                     var partPath = Path.Combine(B2Dir, id + ".part" + n);
-                    if (File.Exists(partPath)) File.Delete(partPath);
                     File.Move(tmp, partPath);
                     result = new JObject { ["fileId"] = id, ["partNumber"] = n, ["contentLength"] = length, ["contentSha1"] = sha1 };
                     lf["parts"][n.ToString()] = result;

@@ -1,5 +1,5 @@
 // Stand-in for SQL Server (replaces its T-SQL engine for the statements the program sends):
-// USE, CREATE/DROP DATABASE and BACKUP DATABASE are done here; other statements get a few plain
+// CREATE DATABASE and BACKUP DATABASE are done here; other statements get a few plain
 // T-SQL -> SQLite rewrites and run in SQLite, their rows answered as COLMETADATA/ROW/DONE tokens.
 using System;
 using System.Collections.Generic;
@@ -14,14 +14,14 @@ namespace SqlServerStandIn
 {
     partial class Session
     {
-        enum Kind { Int, BigInt, Bit, Float, DateTime, NVarChar, VarBinary }
+        enum Kind { Int, BigInt, NVarChar, VarBinary }
         const RegexOptions I = RegexOptions.IgnoreCase | RegexOptions.Singleline;
         const string Name = @"\[?([A-Za-z0-9_\-]+)\]?";
         static readonly (Regex, string)[] Rewrites =
         {
-            (new Regex(@"\b(BIG)?INT\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)\s*(NOT\s+NULL\s+)?PRIMARY\s+KEY", I), "INTEGER PRIMARY KEY AUTOINCREMENT"),
+            (new Regex(@"\bBIGINT\s+IDENTITY\s*\(\s*\d+\s*,\s*\d+\s*\)\s*PRIMARY\s+KEY", I), "INTEGER PRIMARY KEY AUTOINCREMENT"),
             (new Regex(@"\(\s*MAX\s*\)", I), ""),
-            (new Regex(@"\bSCOPE_IDENTITY\s*\(\s*\)|@@IDENTITY\b", I), "last_insert_rowid()"),
+            (new Regex(@"\bSCOPE_IDENTITY\s*\(\s*\)", I), "last_insert_rowid()"),
             (new Regex(@"@@VERSION\b", I), "'" + Program.VersionText + "'"),
         };
 
@@ -68,44 +68,20 @@ namespace SqlServerStandIn
         void Statement(string s, Dictionary<string, object> prm, W w, int done)
         {
             Match m;
-            if ((m = Regex.Match(s, $@"^USE\s+{Name}$", I)).Success)
-            {
-                string old = catalog;
-                Open(m.Groups[1].Value);
-                w.EnvChange(1, catalog, old);
-                w.Msg(false, 5701, 0, $"Changed database context to '{catalog}'.");
-                w.Done(done, 1, 0, 0);
-            }
-            else if ((m = Regex.Match(s, $@"^CREATE\s+DATABASE\s+{Name}$", I)).Success)
+            if ((m = Regex.Match(s, $@"^CREATE\s+DATABASE\s+{Name}$", I)).Success)
             {
                 Program.CreateCatalog(m.Groups[1].Value, user);
                 w.Done(done, 1, 0, 0);
             }
-            else if ((m = Regex.Match(s, $@"^DROP\s+DATABASE\s+(IF\s+EXISTS\s+)?{Name}$", I)).Success)
-            {
-                string name = m.Groups[2].Value, file = Program.CatalogFile(name);
-                if (file != null && name.Equals(catalog, StringComparison.OrdinalIgnoreCase))
-                    throw new SqlErr(3702, $"Cannot drop database \"{name}\" because it is currently in use.");
-                if (file == null || !Program.MayOpen(user, name) || name.Equals("master", StringComparison.OrdinalIgnoreCase))
-                {
-                    if (!m.Groups[1].Success) throw new SqlErr(3701, $"Cannot drop the database '{name}', because it does not exist or you do not have permission.");
-                }
-                else File.Delete(file);
-                w.Done(done, 1, 0, 0);
-            }
-            else if ((m = Regex.Match(s, @"^BACKUP\s+DATABASE\s+(@\w+|\[?[\w\-]+\]?)\s+TO\s+DISK\s*=\s*(@\w+|N?'[^']*')", I)).Success)
-                Backup(Arg(m.Groups[1].Value, prm).Trim('[', ']'), Arg(m.Groups[2].Value, prm), w, done);
+            else if ((m = Regex.Match(s, @"^BACKUP\s+DATABASE\s+(@\w+)\s+TO\s+DISK\s*=\s*(@\w+)", I)).Success)
+                Backup(Arg(m.Groups[1].Value, prm), Arg(m.Groups[2].Value, prm), w, done);
             else
                 Sqlite(Rewrites.Aggregate(s, (t, r) => r.Item1.Replace(t, r.Item2)), prm, w, done);
         }
 
-        static string Arg(string token, Dictionary<string, object> prm)
-        {
-            if (token.StartsWith("@"))
-                return prm.TryGetValue(token, out var v) && v != null ? Convert.ToString(v, CultureInfo.InvariantCulture)
-                    : throw new SqlErr(137, $"Must declare the scalar variable \"{token}\".", 15);
-            return token.StartsWith("N'") || token.StartsWith("'") ? token.Substring(token.IndexOf('\'') + 1).TrimEnd('\'') : token;
-        }
+        static string Arg(string token, Dictionary<string, object> prm) =>
+            prm.TryGetValue(token, out var v) && v != null ? Convert.ToString(v, CultureInfo.InvariantCulture)
+                : throw new SqlErr(137, $"Must declare the scalar variable \"{token}\".", 15);
 
         // A real copy of the catalog (SQLite VACUUM INTO); Windows backslashes in the path are read as '/'.
         void Backup(string name, string path, W w, int done)
@@ -133,7 +109,7 @@ namespace SqlServerStandIn
         {
             if (sql.IndexOf("sys.", StringComparison.OrdinalIgnoreCase) >= 0) RefreshSys();
             if (Regex.IsMatch(sql, @"^CREATE\s+TABLE", I))
-                sql = Regex.Replace(sql, @"\bN?(VAR)?CHAR\s*(\(\s*\d*\s*\))?", "$0 COLLATE NOCASE", I);
+                sql = Regex.Replace(sql, @"\bVARCHAR\s*(\(\s*\d*\s*\))?", "$0 COLLATE NOCASE", I);
             for (string rest = sql, tail; rest.Trim().Length > 0; rest = tail)
             {
                 if (raw.sqlite3_prepare_v2(db, rest, out var st, out tail) != raw.SQLITE_OK) throw Error();
@@ -205,9 +181,6 @@ namespace SqlServerStandIn
                 case null: raw.sqlite3_bind_null(st, i); break;
                 case string s: raw.sqlite3_bind_text(st, i, s); break;
                 case byte[] b: raw.sqlite3_bind_blob(st, i, b); break;
-                case bool b: raw.sqlite3_bind_int64(st, i, b ? 1 : 0); break;
-                case DateTime d: raw.sqlite3_bind_text(st, i, d.ToString("yyyy-MM-dd HH:mm:ss.fff", CultureInfo.InvariantCulture)); break;
-                case double _: case float _: case decimal _: raw.sqlite3_bind_double(st, i, Convert.ToDouble(v)); break;
                 default: raw.sqlite3_bind_int64(st, i, Convert.ToInt64(v)); break;
             }
         }
@@ -218,21 +191,16 @@ namespace SqlServerStandIn
             string d = (decl ?? "").ToUpperInvariant();
             if (d == "INTEGER" || d.Contains("BIGINT")) return Kind.BigInt;
             if (d.Contains("INT")) return Kind.Int;
-            if (d.StartsWith("BIT")) return Kind.Bit;
-            if (d.Contains("DATE") || d.Contains("TIME")) return Kind.DateTime;
-            if (d.Contains("CHAR") || d.Contains("TEXT")) return Kind.NVarChar;
-            if (d.Contains("BIN") || d.Contains("BLOB") || d.Contains("IMAGE")) return Kind.VarBinary;
-            if (d.Length > 0 && Regex.IsMatch(d, "REAL|FLOA|DOUB|DEC|NUM|MONEY")) return Kind.Float;
+            if (d.Contains("CHAR")) return Kind.NVarChar;
+            if (d.Contains("BIN")) return Kind.VarBinary;
             var values = rows.Select(r => r[c]).Where(v => v != null).ToList();
             if (values.Count == 0 || values[0] is string) return Kind.NVarChar;
-            if (values[0] is byte[]) return Kind.VarBinary;
-            if (values[0] is double) return Kind.Float;
             return values.All(v => v is long l && l >= int.MinValue && l <= int.MaxValue) ? Kind.Int : Kind.BigInt;
         }
 
         static readonly byte[][] TypeInfo =
         {
-            new byte[] { 0x26, 4 }, new byte[] { 0x26, 8 }, new byte[] { 0x68, 1 }, new byte[] { 0x6D, 8 }, new byte[] { 0x6F, 8 },
+            new byte[] { 0x26, 4 }, new byte[] { 0x26, 8 },
             new byte[] { 0xE7, 0xFF, 0xFF, 0x09, 0x04, 0xD0, 0x00, 0x34 }, new byte[] { 0xA5, 0xFF, 0xFF },
         };
 
@@ -254,15 +222,6 @@ namespace SqlServerStandIn
                     {
                         case Kind.Int: w.B(4); w.I32(Convert.ToInt32(v, inv)); break;
                         case Kind.BigInt: w.B(8); w.I64(Convert.ToInt64(v, inv)); break;
-                        case Kind.Bit: w.B(1); w.B(Convert.ToDouble(v, inv) != 0 ? 1 : 0); break;
-                        case Kind.Float: w.B(8); w.Bytes(BitConverter.GetBytes(Convert.ToDouble(v, inv))); break;
-                        case Kind.DateTime:
-                            var t = v is string s ? DateTime.Parse(s, inv) : new DateTime(1900, 1, 1).AddDays(Convert.ToDouble(v, inv));
-                            int days = (t.Date - new DateTime(1900, 1, 1)).Days;
-                            long ticks = (long)Math.Round(t.TimeOfDay.Ticks / 10000.0 * 0.3);
-                            if (ticks >= 25920000) { days++; ticks = 0; }
-                            w.B(8); w.I32(days); w.I32((int)ticks);
-                            break;
                     }
                 }
             }

@@ -1,5 +1,5 @@
 // Stand-in for SQL Server (replaces one SQL Server client session): prelogin, login7, SQL batches,
-// RPC sp_executesql and transaction requests, run against the SQLite file of the current catalog.
+// RPC sp_executesql, run against the SQLite file of the current catalog.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -16,9 +16,8 @@ namespace SqlServerStandIn
         static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
         readonly TcpClient tcp;
         Framing io;
-        string user, catalog, loginCatalog;
+        string user, catalog;
         sqlite3 db;
-        long tranId;
 
         public Session(TcpClient client) { tcp = client; }
 
@@ -36,12 +35,10 @@ namespace SqlServerStandIn
                     {
                         case 0x12: PreLogin(w); break;
                         case 0x10: if (!Login(data, w)) { io.Send(4, w); return; } break;
-                        case 0x06: w.Done(0xFD, 0x20, 0, 0); break;
                         default:
                             if ((status & 0x08) != 0) ResetConnection(w);
                             if (type == 0x01) Batch(data, w);
                             else if (type == 0x03) Rpc(data, w);
-                            else if (type == 0x0E) Transaction(data, w);
                             else { w.Msg(true, 4002, 16, $"The incoming tabular data stream (TDS) message type {type} is not supported."); w.Done(0xFD, 2, 0, 0); }
                             break;
                     }
@@ -96,7 +93,6 @@ namespace SqlServerStandIn
                 w.Done(0xFD, 2, 0, 0);
                 return false;
             }
-            loginCatalog = catalog;
             io.PacketSize = size >= 512 && size <= 32767 ? size : 4096;
             w.EnvChange(1, catalog, "master");
             w.Msg(false, 5701, 0, $"Changed database context to '{catalog}'.");
@@ -129,12 +125,10 @@ namespace SqlServerStandIn
 
         void ResetConnection(W w)
         {
-            if (raw.sqlite3_get_autocommit(db) == 0) raw.sqlite3_exec(db, "ROLLBACK");
-            if (catalog != loginCatalog) { string old = catalog; Open(loginCatalog); w.EnvChange(1, catalog, old); }
             w.EnvChange(18, new byte[0], new byte[0]);
         }
 
-        // ALL_HEADERS (total length first) precede the request body in batches, RPCs and transaction requests.
+        // ALL_HEADERS (total length first) precede the request body in batches and RPCs.
         static int SkipHeaders(byte[] d) => BitConverter.ToInt32(d, 0);
 
         void Batch(byte[] d, W w)
@@ -168,80 +162,28 @@ namespace SqlServerStandIn
             Execute(sql, prm, w, true);
         }
 
-        // Transaction manager request: 5 begin, 7 commit, 8 rollback.
-        void Transaction(byte[] d, W w)
-        {
-            var r = new R(d, SkipHeaders(d));
-            int kind = r.U16();
-            var id = BitConverter.GetBytes(tranId);
-            if (kind == 5)
-            {
-                raw.sqlite3_exec(db, "BEGIN");
-                w.EnvChange(8, BitConverter.GetBytes(++tranId), new byte[0]);
-            }
-            else if (kind == 7 || kind == 8)
-            {
-                if (raw.sqlite3_get_autocommit(db) == 0) raw.sqlite3_exec(db, kind == 7 ? "COMMIT" : "ROLLBACK");
-                w.EnvChange(kind == 7 ? 9 : 10, new byte[0], id);
-            }
-            else
-            {
-                w.Msg(true, 8525, 16, "Distributed transactions are not supported by this stand-in.");
-                w.Done(0xFD, 2, 0, 0);
-                return;
-            }
-            w.Done(0xFD, 0, 0, 0);
-        }
-
-        // One parameter value: TYPE_INFO then data, for the types SqlClient sends.
+        // One parameter value: TYPE_INFO then data, for the types the callers send (long, string, byte[]).
         static object Value(R r)
         {
             int type = r.U8();
             switch (type)
             {
-                case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x24: case 0x6A: case 0x6C:
+                case 0x26:
                 {
                     r.U8();
-                    int scale = 0;
-                    if (type == 0x6A || type == 0x6C) { r.U8(); scale = r.U8(); }
                     int n = r.U8();
                     if (n == 0) return null;
-                    var b = r.Bytes(n);
-                    switch (type)
-                    {
-                        case 0x26: return n == 1 ? b[0] : n == 2 ? BitConverter.ToInt16(b, 0) : n == 4 ? BitConverter.ToInt32(b, 0) : BitConverter.ToInt64(b, 0);
-                        case 0x68: return b[0] != 0;
-                        case 0x6D: return n == 4 ? BitConverter.ToSingle(b, 0) : BitConverter.ToDouble(b, 0);
-                        case 0x24: return new Guid(b).ToString();
-                        case 0x6F:
-                            return n == 4
-                                ? new DateTime(1900, 1, 1).AddDays(BitConverter.ToUInt16(b, 0)).AddMinutes(BitConverter.ToUInt16(b, 2))
-                                : new DateTime(1900, 1, 1).AddDays(BitConverter.ToInt32(b, 0)).AddMilliseconds(Math.Round(BitConverter.ToUInt32(b, 4) * 10 / 3.0));
-                        default:
-                            decimal m = 0;
-                            for (int i = n - 1; i >= 1; i--) m = m * 256 + b[i];
-                            m /= (decimal)Math.Pow(10, scale);
-                            return b[0] == 0 ? -m : m;
-                    }
+                    return BitConverter.ToInt64(r.Bytes(n), 0);
                 }
-                case 0xE7: case 0xEF: case 0xA7: case 0xAF: case 0xA5: case 0xAD:
+                case 0xE7: case 0xA5:
                 {
-                    bool unicode = type == 0xE7 || type == 0xEF, text = unicode || type == 0xA7 || type == 0xAF;
+                    bool text = type == 0xE7;
                     int max = r.U16();
                     if (text) r.Bytes(5);
                     byte[] b;
                     if (max == 0xFFFF) b = r.Plp();
                     else { int n = r.U16(); b = n == 0xFFFF ? null : r.Bytes(n); }
-                    return b == null || !text ? (object)b : unicode ? Encoding.Unicode.GetString(b) : Encoding.GetEncoding(1252).GetString(b);
-                }
-                case 0x63: case 0x23: case 0x22:
-                {
-                    r.I32();
-                    if (type != 0x22) r.Bytes(5);
-                    int n = r.I32();
-                    if (n < 0) return null;
-                    var b = r.Bytes(n);
-                    return type == 0x22 ? (object)b : type == 0x63 ? Encoding.Unicode.GetString(b) : Encoding.GetEncoding(1252).GetString(b);
+                    return b == null || !text ? (object)b : Encoding.Unicode.GetString(b);
                 }
                 default: throw new SqlErr(8016, $"The parameter data type 0x{type:X2} is not supported by this stand-in.");
             }

@@ -31,7 +31,7 @@ namespace SqlServerStandIn
             S.Position = end;
         }
 
-        // DONE 0xFD, DONEPROC 0xFE, DONEINPROC 0xFF; status 1 more, 2 error, 0x10 count, 0x20 attention.
+        // DONE 0xFD, DONEPROC 0xFE, DONEINPROC 0xFF; status 1 more, 2 error, 0x10 count.
         public void Done(int token, int status, int curCmd, long rows) { B(token); U16(status); U16(curCmd); I64(rows); }
 
         public void Msg(bool error, int number, int cls, string text) => Token(error ? 0xAA : 0xAB, () =>
