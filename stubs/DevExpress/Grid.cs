@@ -340,7 +340,7 @@ namespace DevExpress.XtraGrid.Views.Grid
             int selectedBefore = selected.Count, prev = focused;
             selected.Clear();
             focused = rows.Count == 0 ? GridControl.InvalidRowHandle : 0;
-            if (!OptionsSelection.MultiSelect) { selected.Clear(); if (focused >= 0) selected.Add(focused); }
+            if (!OptionsSelection.MultiSelect && focused >= 0) selected.Add(focused);
             Build();
             if (focused != prev) FocusedRowChanged?.Invoke(this, new FocusedRowChangedEventArgs());
             if (OptionsSelection.MultiSelect && selected.Count != selectedBefore)
