@@ -1,6 +1,8 @@
 using AtualizadorForm.Tests.Infra;
 using Newtonsoft.Json.Linq;
 using PelsaRel;
+using PelsaRel.ApiClient;
+using PelsaRel.ApiClient.Commands;
 using PelsaRel.Controllers;
 using PelsaRel.Functions;
 using PelsaRel.Models;
@@ -9,6 +11,9 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Net;
+using System.Net.Http;
+using System.Text;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -41,6 +46,7 @@ namespace AtualizadorForm.Tests
             FilesController.CompressFile(banco.BackupSettings.TempDirectory + "\\" + nome, zip);
             var enviado = await controller.ServerController.UploadFile(nome + ".zip", zip);
             var enviadoGrande = await controller.ServerController.UploadLargeFile(nome + ".zip", zip);
+            var acentuado = await controller.ServerController.UploadLargeFile("cópia " + nome + ".zip", zip);
             Assert.True(controller.ServerController.NewBackup(banco.Id, DateTime.Now, "CyviRel_Service", nome + ".zip", servidor.Id));
 
             Assert.StartsWith($"{banco.Id}_{servidor.Id}_", nome);
@@ -52,14 +58,48 @@ namespace AtualizadorForm.Tests
                 Assert.True(arquivo.Entries.Single().Length > 0);
             }
             var estado = StandIns.LerEstado();
-            foreach (var id in new[] { enviado.FileId, enviadoGrande.FileId })
+            foreach (var (id, nomeNoB2) in new[] { (enviado.FileId, nome + ".zip"), (enviadoGrande.FileId, nome + ".zip"), (acentuado.FileId, "cópia " + nome + ".zip") })
             {
                 var noB2 = estado["b2Files"].Single(f => (string)f["fileId"] == id);
-                Assert.Equal(nome + ".zip", (string)noB2["fileName"]);
+                Assert.Equal(nomeNoB2, (string)noB2["fileName"]);
                 Assert.Equal(File.ReadAllBytes(zip), File.ReadAllBytes((string)noB2["path"]));
             }
             var registro = estado["backups"].Single(b => (string)b["filePath"] == nome + ".zip");
             Assert.Equal((servidor.Id, banco.Id, "CyviRel_Service"), ((string)registro["serverId"], (string)registro["databaseId"], (string)registro["executedBy"]));
+        }
+
+        [Fact]
+        public async Task PedidoAoB2RespondidoComErroInternoEReenviadoUmaVez()
+        {
+            // B2 may answer a request with 500; here a listener does so once, then answers it.
+            var endereco = $"http://127.0.0.1:{StandIns.PortaApi + 100}/";
+            var ouvinte = new HttpListener { Prefixes = { endereco } };
+            ouvinte.Start();
+            var recebidos = new List<string>();
+            _ = Task.Run(async () =>
+            {
+                foreach (var status in new[] { 500, 200 })
+                {
+                    var contexto = await ouvinte.GetContextAsync();
+                    recebidos.Add(contexto.Request.Headers["Authorization"] + " " + new StreamReader(contexto.Request.InputStream).ReadToEnd());
+                    contexto.Response.StatusCode = status;
+                    var corpo = Encoding.UTF8.GetBytes(@"{""fileId"":""" + status + @"""}");
+                    contexto.Response.OutputStream.Write(corpo, 0, corpo.Length);
+                    contexto.Response.Close();
+                }
+            });
+            try
+            {
+                var pedido = new HttpRequestMessage(HttpMethod.Post, endereco) { Content = new StringContent(@"{""a"":1}") };
+                pedido.Headers.TryAddWithoutValidation("Authorization", "token");
+
+                Assert.Equal("200", (await new B2ClientHandler().SendRequest<B2UploadOutput>(pedido)).FileId);
+                Assert.Equal(new[] { @"token {""a"":1}", @"token {""a"":1}" }, recebidos);
+            }
+            finally
+            {
+                ouvinte.Close();
+            }
         }
 
         [Fact]

@@ -280,5 +280,13 @@ namespace AtualizadorForm.Tests
             Assert.Equal(quantidade, rotina.BackupSchedules.Count);
             Assert.Equal(texto, rotina.SchedulesToString());
         }
+
+        // ---------- Runtime: installation read from the registry ----------
+
+        [Fact]
+        public void RuntimeSemChaveNoRegistroNaoEstaInstalado()
+        {
+            Assert.False(new RuntimeNet8().IsInstalled);
+        }
     }
 }

@@ -24,14 +24,22 @@ namespace PelsaRel.ApiClient
 
         private string _credential = Convert.ToBase64String(Encoding.UTF8.GetBytes("<B2_KEY_ID>:<B2_APPLICATION_KEY>"));
 
+        private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromMinutes(30) };
+
         public async Task<T> SendRequest<T>(HttpRequestMessage request)
         {
-            var client = new HttpClient { Timeout = TimeSpan.FromMinutes(30) };
-            var res = await client.SendAsync(request);
+            // A request message can be sent only once, so its body is read first for the copy sent again
+            // after an internal server error.
+            var body = request.Content == null ? null : await request.Content.ReadAsByteArrayAsync();
+            var res = await Client.SendAsync(request);
 
             if (res.StatusCode.Equals(HttpStatusCode.InternalServerError))
             {
-                return await SendRequest<T>(request);
+                var copy = new HttpRequestMessage(request.Method, request.RequestUri) { Content = body == null ? null : new ByteArrayContent(body) };
+                foreach (var header in request.Headers) copy.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                if (body != null)
+                    foreach (var header in request.Content.Headers) copy.Content.Headers.TryAddWithoutValidation(header.Key, header.Value);
+                res = await Client.SendAsync(copy);
             }
 
             var content = await res.Content.ReadAsStringAsync();
@@ -119,7 +127,7 @@ namespace PelsaRel.ApiClient
             request.Headers.TryAddWithoutValidation(
                 "Authorization",
                 uploadUrl.Token);
-            request.Headers.Add("X-Bz-File-Name", info.Name);
+            request.Headers.Add("X-Bz-File-Name", Uri.EscapeDataString(info.Name));
             request.Headers.Add("X-Bz-Content-Sha1", sha1);
 
             request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/zip");
@@ -153,7 +161,7 @@ namespace PelsaRel.ApiClient
                     data = new byte[partSize];
                 }
 
-                using (FileStream file = File.Open(input.FileDirectory, FileMode.Open))
+                using (FileStream file = File.OpenRead(input.FileDirectory))
                 {
                     file.Seek(totalSent, SeekOrigin.Begin);
 
@@ -225,7 +233,7 @@ namespace PelsaRel.ApiClient
 
         public async Task<B2StartLargFileOutput> StartLargeFile(B2AuthorizationOutput authorization, B2UploadInput input)
         {
-            var bodyRequest = @"{""bucketId"":""" + authorization.AllowedProperties.BucketId + @""",""fileName"":""" + input.FileName + @""",""contentType"":""application/zip""}";
+            var bodyRequest = @"{""bucketId"":""" + authorization.AllowedProperties.BucketId + @""",""fileName"":" + JsonConvert.ToString(input.FileName) + @",""contentType"":""application/zip""}";
 
             var request = new HttpRequestMessage
             {
@@ -240,7 +248,7 @@ namespace PelsaRel.ApiClient
                 authorization.Token);
 
             request.Content.Headers.ContentType = new MediaTypeHeaderValue("application/json");
-            request.Content.Headers.ContentLength = bodyRequest.Length;
+            request.Content.Headers.ContentLength = Encoding.UTF8.GetByteCount(bodyRequest);
 
             return await SendRequest<B2StartLargFileOutput>(request);
         }

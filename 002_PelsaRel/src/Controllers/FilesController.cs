@@ -85,17 +85,18 @@ namespace PelsaRel.Controllers
             try
             {
                 var clientProject = ClientProjectsTypes.GetType(projectName);
-                var webClient = new WebClient
+                using (var webClient = new WebClient
                 {
                     Headers =
                     {
                         {"Cache-Control", "no-cache"}
                     }
-                };
-
-                webClient.DownloadFile(
-                    new Uri(ApplicationController.Instancia.ProjectHandler.GetFtpPath(projectName)),
-                    GetPath(PathTypes.DOWNLOAD) + projectName + ".zip");
+                })
+                {
+                    webClient.DownloadFile(
+                        new Uri(ApplicationController.Instancia.ProjectHandler.GetFtpPath(projectName)),
+                        GetPath(PathTypes.DOWNLOAD) + projectName + ".zip");
+                }
             }
             catch (Exception e)
             {
@@ -166,16 +167,17 @@ namespace PelsaRel.Controllers
             try
             {
                 var url = ApplicationController.Instancia.ProjectHandler.GetFtpPath(nomeProjeto);
-                var webClient = new WebClient
+                using (var webClient = new WebClient
                 {
                     Headers =
                     {
                         {"Cache-Control", "no-cache"}
                     }
-                };
-
-                webClient.DownloadFile(new Uri(url),
-                    GetPath(PathTypes.DOWNLOAD, "certificados") + nomeCertificado);
+                })
+                {
+                    webClient.DownloadFile(new Uri(url),
+                        GetPath(PathTypes.DOWNLOAD, "certificados") + nomeCertificado);
+                }
             }
             catch (Exception e)
             {

@@ -1,5 +1,4 @@
 using System;
-using System.ComponentModel;
 using System.Diagnostics;
 using System.Net;
 using System.Threading;
@@ -16,11 +15,10 @@ namespace PelsaRel.Models
 
         private static void Download(string downloadAdress, string destinationPath)
         {
-            var web = new WebClient { Headers = { { HttpRequestHeader.CacheControl, "no-cache" } } };
-            web.DownloadFileCompleted +=
-                new AsyncCompletedEventHandler((sender, eventArgs) => { (sender as WebClient)!.Dispose(); });
-
-            web.DownloadFile(new Uri(downloadAdress), destinationPath);
+            using (var web = new WebClient { Headers = { { HttpRequestHeader.CacheControl, "no-cache" } } })
+            {
+                web.DownloadFile(new Uri(downloadAdress), destinationPath);
+            }
         }
 
         private static void Install(string fileName)

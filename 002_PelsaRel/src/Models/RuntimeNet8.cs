@@ -13,7 +13,7 @@ namespace PelsaRel.Models
         {
             using (var key = Registry.LocalMachine.OpenSubKey(RegistryPath))
             {
-                return key.GetValue("Version").ToString().StartsWith("8");
+                return key?.GetValue("Version")?.ToString().StartsWith("8") == true;
             }
         }
     }
