@@ -29,8 +29,9 @@ namespace PelsaRel
 
         /// <summary>
         /// When the bound hash is already current, reports true. Otherwise it installs, removes the
-        /// old binding and adds the new one, invoking false for each failing step. It does not stop
-        /// at a failure, so the callback may be invoked several times.
+        /// old binding and adds the new one, invoking false for each failing step. A failed install
+        /// stops there and keeps the old binding; past it, a failure does not stop, so the callback
+        /// may be invoked twice.
         /// </summary>
         public static void UpdateCertificate(APIClientProject api, Action<bool> completeEvent)
         {
@@ -41,6 +42,7 @@ namespace PelsaRel
                 if (!AppCmd.InstallCert(NOME_CERTIFICADO_SSL))
                 {
                     completeEvent.Invoke(false);
+                    return;
                 }
                 if (!AppCmd.RemoveCert(api.SubdomainPort))
                 {

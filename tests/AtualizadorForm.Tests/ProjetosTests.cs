@@ -206,6 +206,36 @@ namespace AtualizadorForm.Tests
             Assert.Equal(new[] { $"http/*:{nova}:" }, Site(api.Site)["bindings"].Select(b => (string)b));
         }
 
+        [Fact]
+        public void EditarBancoESubdominioReescreveAConfiguracaoEVinculaOCertificado()
+        {
+            var api = InstalarApi();
+            var config = Path.Combine(api.Dir, "AppSettings.config");
+            // A setting with an empty value, and a blank line before the next one.
+            File.WriteAllText(config, "<appSettings>\r\n  <add key=\"servidor\" value=\"\" />\r\n\r\n  <add key=\"database\" value=\"ClienteA\" />\r\n</appSettings>\r\n");
+            ApplicationController.Instancia.SaveServer(new DataBase(StandIns.ServidorSql, "ClienteB", "clienteb", "ClienteB@1", new[] { 201, 202 }));
+            var bancoB = ApplicationController.Instancia.Server.DataBases.Single(b => b.ToShow().Name == "ClienteB").Id;
+            var subdominio = NovaPorta();
+            var uc = Pagina();
+            Selecionar(uc, api.Id);
+            Ui.AoAbrir<EditProjectForm>(form =>
+            {
+                Ui.Campo<LookUpEdit>(form, "cbxDataBase").EditValue = bancoB;
+                var c = Ui.Campo<IProjectComponent>(form, "control");
+                Ui.Campo<CheckEdit>(c, "cbxUseSubdomain").Checked = true;
+                Texto(c, "txtSubdomainName", "clientea");
+                Texto(c, "txtSubdomainPort", subdominio);
+                Confirmar(form);
+            });
+            Clicar(uc, "btnEditProject");
+
+            Ui.AguardarMensagem("Projeto alterado com sucesso!");
+            var texto = File.ReadAllText(config);
+            Assert.Contains($"key=\"servidor\" value=\"{StandIns.ServidorSql}\"", texto);
+            Assert.Contains("key=\"database\" value=\"ClienteB\"", texto);
+            Assert.NotNull(Iis()["ssl"][$"0.0.0.0:{subdominio}"]);
+        }
+
         // ---------- J12 ----------
 
         [Fact]
@@ -294,6 +324,20 @@ namespace AtualizadorForm.Tests
             Assert.False(File.Exists(Path.Combine(api.Dir, "lixo.txt")) || File.Exists(Path.Combine(Pasta("hub"), "lixo.txt")));
             // The Ixveren Service keeps its database settings (AppSettings.config is one of its ignored files).
             Assert.Contains("value=\"ClienteA\"", File.ReadAllText(Path.Combine(api.Dir, "AppSettings.config")));
+        }
+
+        [Fact]
+        public void OnPremisesNovoGuardaAConexaoCifradaEAMantemAoReinstalar()
+        {
+            var api = InstalarApi(tipo: ClientProjectsTypes.OnPremisesNovo);
+            var config = Path.Combine(api.Dir, "appsettings.json");
+            Assert.DoesNotContain("ClienteA@1", File.ReadAllText(config));
+            var uc = Pagina();
+            Selecionar(uc, api.Id);
+            Clicar(uc, "btnReinstalar");
+
+            Ui.AguardarMensagem("Processo concluído");
+            Assert.True(File.Exists(config), "appsettings.json apagado ao reinstalar");
         }
 
         // ---------- J17 ----------
@@ -438,11 +482,11 @@ namespace AtualizadorForm.Tests
             return Ui.AguardarMensagem(fim);
         }
 
-        private (string Id, string Site, int Porta, int PortaSubdominio, string Dir) InstalarApi(bool subdominio = false)
+        private (string Id, string Site, int Porta, int PortaSubdominio, string Dir) InstalarApi(bool subdominio = false, ClientProjectsTypes tipo = null)
         {
             var site = "Site" + Guid.NewGuid().ToString("N").Substring(0, 8);
             var (portaSite, portaSubdominio, dir) = (NovaPorta(), subdominio ? NovaPorta() : 0, Pasta(site));
-            Instalar(ClientProjectsTypes.IXVEREN_SERVICE, c =>
+            Instalar(tipo ?? ClientProjectsTypes.IXVEREN_SERVICE, c =>
             {
                 Texto(c, "txtSiteName", site);
                 Texto(c, "txtUPort", portaSite);

@@ -136,7 +136,8 @@ namespace AtualizadorForm.Tests
         {
             var servidor = StandIns.NovoServidor();
             var banco = servidor.DataBases.Single().Id;
-            Controller.AddProject(new APIClientProject("WebApiMobile", "ApiMobile", 8080, "/opt/api").SetUseSubdomain(false).SetSubdomainName("").SetDataBase(banco));
+            // Saved with no subdomain name at all.
+            Controller.AddProject(new APIClientProject("WebApiMobile", "ApiMobile", 8080, "/opt/api").SetUseSubdomain(false).SetDataBase(banco));
             Controller.AddProject(Desktop("", servidor.DataBases.Single()));
 
             var lido = new ServerController().GetServer(servidor.Id);

@@ -197,6 +197,13 @@ namespace PelsaRel.Constantes
                         "appsettings.Production.json"
                     };
                     break;
+                case "OnPremisesNew":
+                    listIgnore = new List<string>
+                    {
+                        "web.config",
+                        "appsettings.json"
+                    };
+                    break;
             }
 
             return listIgnore;

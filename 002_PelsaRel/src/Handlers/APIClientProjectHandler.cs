@@ -140,8 +140,8 @@ namespace PelsaRel.Handlers
             }
 
             // Subdomain branches are exclusive: disabling removes the old binding and certificate;
-            // enabling with a nonzero port adds a binding; otherwise a name change or port change
-            // rebinds.
+            // enabling with a nonzero port installs the certificate and adds a binding bound to it;
+            // otherwise a name change or port change rebinds.
             if (!projectState.UseSubdomain)
             {
                 AppCmd.RemoveSubdomain(originalApiProject.SiteName, originalApiProject.SubdomainName, originalApiProject.SubdomainPort);
@@ -149,7 +149,11 @@ namespace PelsaRel.Handlers
             }
 
             else if(projectState.Port != 0 && !originalApiProject.UseSubdomain && projectState.UseSubdomain)
+            {
+                CertificateController.InstallCertificate(projectState,res=>{});
                 AppCmd.AddHttpsSiteBinding(projectState.SiteName, projectState.SubdomainPort, projectState.SubdomainName);
+                AppCmd.AddNewCert(projectState.SubdomainPort);
+            }
 
             else if (projectState.SubdomainName != originalApiProject.SubdomainName )
             {
@@ -198,12 +202,11 @@ namespace PelsaRel.Handlers
 
             var successStartExecution = AppCmd.StartSite(project.SiteName);
             if (successStartExecution)
-                LogsCyviRel.Write(LogLevels.Information, "CyviRelService", LogTypesService.Stop, $"Site {project.SiteName} iniciado.");
+                LogsCyviRel.Write(LogLevels.Information, "CyviRelService", LogTypesService.Start, $"Site {project.SiteName} iniciado.");
 
             if (clientProject.ProjectID.Equals(ClientProjectsTypes.ONPREMISES.Id, StringComparison.OrdinalIgnoreCase) && ServicesController.ServiceExists("OnPremisesInsideWorkerService", project.SiteName))
             {
-                // The service is started without the site name used for the existence check.
-                ServicesController.Start("OnPremisesInsideWorkerService");
+                ServicesController.Start("OnPremisesInsideWorkerService", instanceName: project.SiteName);
             }
 
             if (clientProject.ProjectID.Equals(ClientProjectsTypes.IXVEREN_SERVICE.Id, StringComparison.OrdinalIgnoreCase))
@@ -304,7 +307,7 @@ namespace PelsaRel.Handlers
                 ConnectionStrings = new
                 {
                     ConnectionString = EncryptConnection($"Data Source={dataBase.Server};User ID={dataBase.User};Password={dataBase.Password};Initial Catalog={dataBase.Name};Persist Security Info=true;TrustServerCertificate=True;MultipleActiveResultSets=True;Pooling=true;Max Pool Size=300;Min Pool Size=20;Connect Timeout=30;"),
-                    ConnectionStringFull = $"Data Source={dataBase.Server};User ID={dataBase.User};Password={dataBase.Password};Initial Catalog={dataBase.Name};Persist Security Info=true;Connection TimeOut=30;MultipleActiveResultSets=True;TrustServerCertificate=True;"
+                    ConnectionStringFull = EncryptConnection($"Data Source={dataBase.Server};User ID={dataBase.User};Password={dataBase.Password};Initial Catalog={dataBase.Name};Persist Security Info=true;Connection TimeOut=30;MultipleActiveResultSets=True;TrustServerCertificate=True;")
                 },
                 Authentication = new
                 {
@@ -373,9 +376,7 @@ namespace PelsaRel.Handlers
                 var line = string.Empty;
                 var db = server.DataBases.Find(d => d.Id == project.DataBase);
 
-                // Reading stops at the first empty line, so settings placed after a blank line are
-                // never rewritten.
-                while (!string.IsNullOrEmpty(line = sr.ReadLine()))
+                while ((line = sr.ReadLine()) != null)
                 {
                     // A project here that is not an APIClientProject makes the cast null and the
                     // MoniAddress access throws.
@@ -412,17 +413,16 @@ namespace PelsaRel.Handlers
             {
                 var line = string.Empty;
                 var db = server.DataBases.Find(d => d.Id == project.DataBase);
-                // Reading stops at the first empty line, so settings after a blank line keep their
-                // template values.
-                while (!string.IsNullOrEmpty(line = sr.ReadLine()))
+                while ((line = sr.ReadLine()) != null)
                 {
                     appText = SubstringDataBaseString(project.ProjectID, line, db, appText, string.Empty);
                 }
             }
 
-            // The template is rewritten in place and then renamed, so AppSettings.config must not
-            // already exist or File.Move throws.
+            // The template is rewritten in place and then renamed over any AppSettings.config
+            // already there.
             SubstringFileText(appSettingsFile, appText);
+            File.Delete(appSettingsFileRename);
             File.Move(appSettingsFile, appSettingsFileRename);
         }
 
@@ -438,9 +438,7 @@ namespace PelsaRel.Handlers
                 var line = string.Empty;
                 var db = server.DataBases.Find(d => d.Id == project.DataBase);
 
-                // Reading stops at the first empty line, so settings after a blank line keep their
-                // old values.
-                while (!string.IsNullOrEmpty(line = sr.ReadLine()))
+                while ((line = sr.ReadLine()) != null)
                 {
                     appText = SubstringDataBaseString(project.ProjectID, line, db, appText, string.Empty);
                 }
@@ -473,9 +471,8 @@ namespace PelsaRel.Handlers
                     int beginIndex = line.IndexOf("value=\"") + 7;
                     int endIndex = line.LastIndexOf("\"");
                     string old_ = line.Substring(beginIndex, endIndex - beginIndex);
-                    // Replace swaps every occurrence of the old value on the line, not just the
-                    // value attribute, and an empty old value makes Replace throw.
-                    string replaceLine = line.Replace(old_, pair.Value);
+                    // Only the value slice is swapped, so an empty old value is filled in too.
+                    string replaceLine = line.Remove(beginIndex, old_.Length).Insert(beginIndex, pair.Value);
                     // Replacement runs over the whole file text, so any other identical line is
                     // rewritten too.
                     appText = appText.Replace(line, replaceLine);
@@ -608,14 +605,15 @@ namespace PelsaRel.Handlers
                     var successStartExecution = AppCmd.StartSite(apiProject.SiteName);
                     if (successStartExecution)
                     {
-                        LogsCyviRel.Write(LogLevels.Information, "CyviRelService", LogTypesService.Stop, $"Site {apiProject.SiteName} iniciado.");
+                        LogsCyviRel.Write(LogLevels.Information, "CyviRelService", LogTypesService.Start, $"Site {apiProject.SiteName} iniciado.");
                     }
 
                     // The worker service is started only on the master server, with no existence
-                    // check.
+                    // check; both forms stopped before the update are started again.
                     if (project.ProjectID.Equals(ClientProjectsTypes.ONPREMISES.Id, StringComparison.OrdinalIgnoreCase) && string.IsNullOrEmpty(controller.Server.User))
                     {
                         ServicesController.Start("OnPremisesInsideWorkerService");
+                        ServicesController.Start("OnPremisesInsideWorkerService", instanceName: apiProject.SiteName);
                     }
 
                     if (project.ProjectID.Equals(ClientProjectsTypes.IXVEREN_SERVICE.Id, StringComparison.OrdinalIgnoreCase))

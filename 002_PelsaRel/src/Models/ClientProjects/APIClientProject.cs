@@ -46,7 +46,7 @@ namespace PelsaRel.Models.ClientProjects
 
         public APIClientProject SetSubdomainName(string value)
         {
-            SubdomainName = value.ToLower();
+            SubdomainName = value?.ToLower();
             return this;
         }
 

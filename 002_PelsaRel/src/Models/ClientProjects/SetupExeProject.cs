@@ -16,7 +16,7 @@ namespace PelsaRel.Models.ClientProjects
 
         public SetupExeProject SetInstanceName(string value)
         {
-            InstanceName = Helpers.RemoveDiacritics(value ?? "".ToLower());
+            InstanceName = Helpers.RemoveDiacritics((value ?? "").ToLower());
             return this;
         }
     }
