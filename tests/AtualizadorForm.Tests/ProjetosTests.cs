@@ -12,6 +12,7 @@ using DevExpress.XtraGrid.Views.Grid;
 using Newtonsoft.Json.Linq;
 using PelsaRel;
 using PelsaRel.Constantes;
+using PelsaRel.Handlers;
 using PelsaRel.Models;
 using PelsaRel.Models.ClientProjects;
 using System;
@@ -282,6 +283,26 @@ namespace AtualizadorForm.Tests
 
             Assert.Contains("Projeto está atualizado", Ui.AguardarMensagem("Versão atual"));
             Assert.True(File.Exists(marca));
+        }
+
+        [Fact]
+        public void AtualizacaoQueFalhaTerminaSoComAFalha()
+        {
+            // An Ixveren Service whose site is not in IIS: its files are replaced, the site can't start.
+            Directory.CreateDirectory(Pasta("api"));
+            File.WriteAllText(Path.Combine(Pasta("api"), VersaoApi), "1.0.0.0\r\n");
+            var id = Registrar(Api("SiteAusente", NovaPorta(), Pasta("api")));
+            var projeto = ApplicationController.Instancia.Server.Projects.Single(p => p.ClientProjectID == id);
+            var fins = new List<string>();
+            Ui.Run(() => new ProjectHandlerFactory(ApplicationController.Instancia.Server, projeto).Update((ok, texto) => fins.Add($"{ok} {texto}")));
+
+            // The download ends on the UI thread, so each read there waits for the whole update.
+            var limite = DateTime.Now.AddSeconds(60);
+            while (Ui.Run(() => fins.Count) == 0 && DateTime.Now < limite)
+            {
+                Thread.Sleep(100);
+            }
+            Assert.Equal(new[] { "False Erro ao finalizar instalação arquivos" }, Ui.Run(() => fins.ToArray()));
         }
 
         // ---------- J14 ----------

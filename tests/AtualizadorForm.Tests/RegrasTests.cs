@@ -1,5 +1,6 @@
 using AtualizadorForm.Tests.Infra;
 using PelsaRel;
+using PelsaRel.Controllers;
 using PelsaRel.DAO;
 using PelsaRel.Enums;
 using PelsaRel.Handlers;
@@ -165,6 +166,8 @@ namespace AtualizadorForm.Tests
         {
             var erro = Assert.Throws<Exception>(() => new ServerController().AddDataBase("inexistente", StandIns.ClienteA()));
             Assert.Equal("Servidor 'inexistente' não encontrado.", erro.Message);
+            erro = Assert.Throws<Exception>(() => new ClientProjectHandler().UpdateProjectVersionMongoDb("inexistente", new UpdateVersionProjectMongoDb()));
+            Assert.Contains("Servidor 'inexistente' não encontrado.", erro.Message);
         }
 
         [Fact]
@@ -177,6 +180,24 @@ namespace AtualizadorForm.Tests
 
             var naApi = StandIns.ServidorNaApi(servidor.Id);
             Assert.Equal((true, false), ((bool)naApi["updaterStatus"], (bool)naApi["guardianStatus"]));
+        }
+
+        // ---------- FilesController: the package unpacked in Downloads put in its folder ----------
+
+        [Fact]
+        public void PacoteExtraidoHojeQueNaoCabeNaPastaDeixaOsArquivosComoEstavam()
+        {
+            var pacote = "Pacote" + Guid.NewGuid().ToString("N");
+            var extraido = Path.Combine(StandIns.Pasta, "Downloads", pacote);
+            Directory.CreateDirectory(Path.Combine(extraido, "Content"));
+            File.WriteAllText(Path.Combine(extraido, "Content", "Site.css"), "novo");
+            File.WriteAllText(Path.Combine(extraido, "versao.txt"), "2");
+            // The installed folder has a file where the package has the Content folder.
+            var pasta = NovaPasta(("versao.txt", "1"), ("Content", "arquivo"));
+
+            Assert.True(FilesController.IsExtractedAndAtualized(pacote));
+            Assert.False(FilesController.ReplaceFiles(pacote, pasta, null));
+            Assert.Equal("1", File.ReadAllText(Path.Combine(pasta, "versao.txt")));
         }
 
         // ---------- AtualizacaoBancoDados: the <Name>_Atualizador catalog ----------

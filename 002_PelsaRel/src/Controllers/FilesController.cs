@@ -159,6 +159,7 @@ namespace PelsaRel.Controllers
             {
                 LogsCyviRel.Write(LogLevels.Error, "CyviRelForm", LogTypes.Error,
                     "DOWNLOAD ERROR: " + e.Message);
+                completedDownloadEvent(null, new AsyncCompletedEventArgs(e, false, null));
             }
         }
 
@@ -523,6 +524,7 @@ namespace PelsaRel.Controllers
             catch (Exception e)
             {
                 LogsCyviRel.Write(LogLevels.Error, origin, LogTypes.Error, "Move Directory: " + e.Message);
+                throw new Exception(e.Message);
             }
         }
 
@@ -592,10 +594,10 @@ namespace PelsaRel.Controllers
 
         public static bool IsExtractedAndAtualized(string projectName)
         {
-            if (!File.Exists(GetPath(PathTypes.DOWNLOAD, projectName)))
+            if (!Directory.Exists(GetPath(PathTypes.DOWNLOAD) + projectName))
                 return false;
 
-            var dateTime = File.GetCreationTime(GetPath(PathTypes.DOWNLOAD, projectName));
+            var dateTime = Directory.GetCreationTime(GetPath(PathTypes.DOWNLOAD) + projectName);
 
             if (dateTime.Date < DateTime.Now.Date)
                 return false;

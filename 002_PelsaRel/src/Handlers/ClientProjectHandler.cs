@@ -54,7 +54,7 @@ namespace PelsaRel.Handlers
 
                     LogsCyviRel.Write(LogLevels.Information, projectId, LogTypes.Information, "WebClient DISPOSED");
 
-                    callBack.Invoke(true);
+                    callBack.Invoke(eventArgs.Error == null && !eventArgs.Cancelled);
                 }, progress);
 
             }
@@ -141,7 +141,11 @@ namespace PelsaRel.Handlers
             _progress = progress;
             progress.Invoke("Preparando para instalar", 0);
 
-            BeforeInstall(project);
+            if (!BeforeInstall(project))
+            {
+                finishEvent.Invoke(false, "Erro ao preparar instalação");
+                return;
+            }
             progress.Invoke("Iniciando Download", 10);
             Download(project.ProjectID, (downloadSuccess) =>
             {
@@ -275,18 +279,21 @@ namespace PelsaRel.Handlers
                         if (!FilesController.ClearOldDownloadFiles(project.ProjectID))
                         {
                             finishEvent.Invoke(false, "Erro ao excluir downloads antigos");
+                            return;
                         }
 
                         progress.Invoke("Descompactando Arquivos", 70);
                         if (!FilesController.Unzip(project.ProjectID))
                         {
                             finishEvent.Invoke(false, "Erro ao extrair arquivos");
+                            return;
                         }
                         
                         progress.Invoke("Substituindo Arquivos", 75);
                         if (!FilesController.CleanDirIxverenService(project.ProjectID, project.DirectoryPath))
                         {
                             finishEvent.Invoke(false, "Erro ao criar os diretórios temporários");
+                            return;
                         }
 
                         if (project.ProjectID.Equals(ClientProjectsTypes.GRDESKTOP.Id))
@@ -294,25 +301,30 @@ namespace PelsaRel.Handlers
                             if (!FilesController.MoveFilesWithoutBackup(project.ProjectID, project.DirectoryPath.Replace("%TEMP%\\", Path.GetTempPath()), ClientProjectsTypes.GetIgnoredFilesToUpdate(project.ProjectID)))
                             {
                                 finishEvent.Invoke(false, "Erro ao substituir arquivos");
+                                return;
                             }
                             else if (!FilesController.ReplaceFiles(project.ProjectID, project.DirectoryPath.Replace("%TEMP%\\", Path.GetTempPath()), ClientProjectsTypes.GetIgnoredFilesToUpdate(project.ProjectID)))
                             {
                                 finishEvent.Invoke(false, "Erro ao substituir arquivos");
+                                return;
                             }
                         }
                         else if (!FilesController.ReplaceFiles(project.ProjectID, project.DirectoryPath, ClientProjectsTypes.GetIgnoredFilesToUpdate(project.ProjectID)))
                         {
                             finishEvent.Invoke(false, "Erro ao substituir arquivos");
+                            return;
                         }
                         progress.Invoke("Finalizando Instalação", 80);
                         if (!AfterUpdate(project))
                         {
                             finishEvent.Invoke(false, "Erro ao finalizar instalação arquivos");
+                            return;
                         }
                         progress.Invoke("Salvando Informações na Nuvem", 90);
                         if (!UpdateVersion(project))
                         {
                             finishEvent.Invoke(false, "Erro ao salvar dados na nuvem");
+                            return;
                         }
 
                         progress.Invoke("Atualização Concluida", 100);
@@ -324,22 +336,25 @@ namespace PelsaRel.Handlers
                 }, (p) => progress.Invoke($"Baixando arquivos ({p}%)", (p / 2) + 10));
                 return;
             }
-            if (FilesController.IsExtractedAndAtualized(project.ProjectID))
+            if (!FilesController.IsExtractedAndAtualized(project.ProjectID))
             {
                 progress.Invoke("Descompactando Arquivos", 70);
                 if (!FilesController.Unzip(project.ProjectID))
                 {
                     finishEvent.Invoke(false, "Erro ao extrair arquivos");
+                    return;
                 }
             }
             progress.Invoke("Substituindo Arquivos", 75);
             if (!FilesController.CleanDirIxverenService(project.ProjectID, project.DirectoryPath))
             {
                 finishEvent.Invoke(false, "Erro ao criar os diretórios temporários");
+                return;
             }
             if (!FilesController.ReplaceFiles(project.ProjectID, project.DirectoryPath, ClientProjectsTypes.GetIgnoredFilesToUpdate(project.ProjectID)))
             {
                 finishEvent.Invoke(false, "Erro ao substituir arquivos");
+                return;
             }
 
             
@@ -347,11 +362,13 @@ namespace PelsaRel.Handlers
             if (!AfterUpdate(project))
             {
                 finishEvent.Invoke(false, "Erro ao finalizar instalação arquivos");
+                return;
             }
             progress.Invoke("Salvando Informações na Nuvem", 90);
             if (!UpdateVersion(project))
             {
                 finishEvent.Invoke(false, "Erro ao salvar dados na nuvem");
+                return;
             }
 
             progress.Invoke("Atualização Concluida", 100);
@@ -365,11 +382,11 @@ namespace PelsaRel.Handlers
 
                 if (_ambiente)
                 {
-                    client.BaseUrl = new Uri(ConfigurationManager.AppSettings["ApiVersionUrl"] ?? "http://api.dev.updates.example");
+                    client.BaseUrl = new Uri(ConfigurationManager.AppSettings["ApiVersionUrl"] ?? "https://api.dev.updates.example");
                 }
                 else
                 {
-                    client.BaseUrl = new Uri(ConfigurationManager.AppSettings["ApiVersionUrl"] ?? "http://api.updates.example");
+                    client.BaseUrl = new Uri(ConfigurationManager.AppSettings["ApiVersionUrl"] ?? "https://api.updates.example");
                 }
 
                 var request = new RestRequest("api/v1/servers/updateversionproject");
@@ -377,7 +394,12 @@ namespace PelsaRel.Handlers
                 request.AddHeader("serverId", serverId);
                 request.AddJsonBody(values);
 
-                var response = client.Put(request).StatusCode;
+                var response = client.Put(request);
+
+                if (response.StatusCode != System.Net.HttpStatusCode.OK)
+                {
+                    throw new Exception(response.ErrorMessage ?? response.Content);
+                }
             }
             catch (Exception e)
             {

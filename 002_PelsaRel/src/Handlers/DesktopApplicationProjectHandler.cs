@@ -147,9 +147,9 @@ namespace PelsaRel.Handlers
             atualizacaoBancoDados.CreateDatabase(controller.Server, proj);
             atualizacaoBancoDados.CreateTables(controller.Server, proj);
 
-            if (!Directory.Exists(project.DirectoryPath))
+            if (!Directory.Exists(project.DirectoryPath.Replace("%TEMP%\\", Path.GetTempPath())))
             {
-                Directory.CreateDirectory(project.DirectoryPath);
+                Directory.CreateDirectory(project.DirectoryPath.Replace("%TEMP%\\", Path.GetTempPath()));
             }
             
             return true;
@@ -163,9 +163,9 @@ namespace PelsaRel.Handlers
                                                                                    atualizacaoBancoDados.CreateDatabase(controller.Server, proj);
                                                                                    atualizacaoBancoDados.CreateTables(controller.Server, proj);
 
-                                                                                   if (!Directory.Exists(project.DirectoryPath))
+                                                                                   if (!Directory.Exists(project.DirectoryPath.Replace("%TEMP%\\", Path.GetTempPath())))
                                                                                    {
-                                                                                       Directory.CreateDirectory(project.DirectoryPath);
+                                                                                       Directory.CreateDirectory(project.DirectoryPath.Replace("%TEMP%\\", Path.GetTempPath()));
                                                                                    }
                                                                                    return true;
                                                                                }

@@ -52,6 +52,7 @@ namespace PelsaRel.Handlers
         {
             await FilesController.DownloadAsync(projectName);
             ServicesController.Stop("CyviRelService");
+            FilesController.Unzip(projectName);
             FilesController.ReplaceFiles(projectName);
             ServicesController.Start("CyviRelService");
             LogsCyviRel.Write(LogLevels.Information, "UPDATE", LogTypes.Information, "UPDATE FINISH");
