@@ -395,7 +395,7 @@ namespace PelsaRel
         /// </summary>
         public async Task ReinstalarSelecionadosAsync(IEnumerable<ClientProject> projetos, CancellationToken cancellationToken = default)
         {
-            await ReinstalarProjetos(projetos);
+            await ReinstalarProjetos(projetos, cancellationToken);
         }
 
         /// <summary>

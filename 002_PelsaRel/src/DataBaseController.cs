@@ -159,7 +159,7 @@ namespace PelsaRel
                             cmd.CommandText = "BACKUP DATABASE @databaseName TO  DISK = @backupPath WITH INIT, SKIP";
                             cmd.Parameters.AddWithValue("@databaseName", dataBase.ToShow().Name);
                             cmd.Parameters.AddWithValue("@backupPath", dataBase.BackupSettings.Directory + "\\" + nomeDoArquivoBackup);
-                            cmd.ExecuteReader();
+                            cmd.ExecuteNonQuery();
                         }
                     }
                     else
@@ -170,7 +170,7 @@ namespace PelsaRel
                             cmd.CommandText = "BACKUP DATABASE @databaseName TO  DISK = @backupPath WITH INIT, SKIP, COMPRESSION";
                             cmd.Parameters.AddWithValue("@databaseName", dataBase.ToShow().Name);
                             cmd.Parameters.AddWithValue("@backupPath", dataBase.BackupSettings.Directory + "\\" + nomeDoArquivoBackup);
-                            cmd.ExecuteReader();
+                            cmd.ExecuteNonQuery();
                         }
                     }
 

@@ -31,7 +31,7 @@ namespace PelsaRel
         {
             // Constructing the controller does not touch the service; reading Status throws if it
             // does not exist, which is mapped to SERVICE_NOT_INSTALLED.
-            var controller = new ServiceController(serviceName);
+            using var controller = new ServiceController(serviceName);
 
             try
             {
@@ -185,20 +185,22 @@ namespace PelsaRel
                     case ServiceStates.SERVICE_START_PENDING:
                         break;
                     default:
-                        var controller = new ServiceController($"{serviceAndInstance}");
-                        // Reference comparison against the shared empty array: an empty array
-                        // built elsewhere goes to Start(args) instead.
-                        if (args == Array.Empty<string>())
-                            try
-                            {
-                                controller.Start();
-                            }
-                            catch (Exception)
-                            {
-                                throw;
-                            }
-                        else
-                            controller.Start(args);
+                        using (var controller = new ServiceController($"{serviceAndInstance}"))
+                        {
+                            // Reference comparison against the shared empty array: an empty array
+                            // built elsewhere goes to Start(args) instead.
+                            if (args == Array.Empty<string>())
+                                try
+                                {
+                                    controller.Start();
+                                }
+                                catch (Exception)
+                                {
+                                    throw;
+                                }
+                            else
+                                controller.Start(args);
+                        }
 
                         LogsCyviRel.Write(LogLevels.Information, $"{serviceAndInstance}", LogTypesService.Start);
                         break;
@@ -223,12 +225,11 @@ namespace PelsaRel
         }
 
         /// <summary>
-        /// The maintenance mark is added before stopping, and repeated calls add duplicate entries;
-        /// List.Remove clears only one of them.
+        /// The maintenance mark is added once, before stopping, so a single List.Remove clears it.
         /// </summary>
         public static void Stop(string serviceName, string instanceName, bool emManutencao = false)
         {
-            if (emManutencao)
+            if (emManutencao && !EmManutencao.Contains(serviceName))
                 EmManutencao.Add(serviceName);
 
             var instanceId = string.IsNullOrWhiteSpace(instanceName) ? string.Empty : $"_{instanceName}";
@@ -242,9 +243,13 @@ namespace PelsaRel
                && state != ServiceStates.SERVICE_STOP_PENDING)
                     controller.Stop();
 
-                // WaitForStatus has no timeout here, so this blocks until the service stops; for a
-                // service that does not exist it throws rather than reaching the check below.
-                controller.WaitForStatus(ServiceControllerStatus.Stopped);
+                // WaitForStatus gives up after 30 seconds, so a service that does not stop reaches
+                // the check below; for a service that does not exist it throws rather than reaching it.
+                try
+                {
+                    controller.WaitForStatus(ServiceControllerStatus.Stopped, TimeSpan.FromSeconds(30));
+                }
+                catch (System.ServiceProcess.TimeoutException) { }
 
                 if (controller.Status != ServiceControllerStatus.Stopped)
                 {
@@ -353,12 +358,14 @@ namespace PelsaRel
                         return null;
 
                     // ImagePath may be quoted and may contain arguments; a quoted path is reduced
-                    // to the text inside the first pair of quotes.
+                    // to the text inside the first pair of quotes, an unquoted one ends at ".exe".
                     var exePath = regkey.GetValue("ImagePath").ToString();
                     regkey.Close();
 
                     if (exePath.StartsWith("\""))
                         exePath = Regex.Match(exePath, "\"([^\"]+)\"").Groups[1].Value;
+                    else if (exePath.IndexOf(".exe ", StringComparison.OrdinalIgnoreCase) > 0)
+                        exePath = exePath.Substring(0, exePath.IndexOf(".exe ", StringComparison.OrdinalIgnoreCase) + 4);
 
                     // Expands variables such as %SystemRoot% so the file can be found.
                     exePath = Environment.ExpandEnvironmentVariables(exePath);
@@ -426,7 +433,7 @@ namespace PelsaRel
                 Arguments = $"delete \"{serviceName}{instanceId}\""
             };
 
-            var process = new Process()
+            using var process = new Process()
             {
                 StartInfo = startInfo
             };
@@ -452,7 +459,7 @@ namespace PelsaRel
             }
 
             var instanceId = string.IsNullOrWhiteSpace(instanceName) ? string.Empty : $"_{instanceName}";
-            var process = new Process
+            using var process = new Process
             {
                 StartInfo = new ProcessStartInfo
                 {
@@ -469,7 +476,9 @@ namespace PelsaRel
 
             process.Start();
             var output = process.StandardOutput.ReadToEnd();
-            return output != "" && !output.ToLower().Contains("exception");
+            // sc.exe prints FAILED when it cannot create the service; "already exists" (1073) is
+            // kept as success, so an installed service is only started.
+            return output != "" && !output.ToLower().Contains("exception") && (!output.Contains("FAILED") || output.Contains("FAILED 1073:"));
         }
 
         public static bool ServiceExists(string serviceName, string instanceName = "")
@@ -507,7 +516,7 @@ namespace PelsaRel
                 UseShellExecute = false
             };
 
-            var process = new Process
+            using var process = new Process
             {
                 StartInfo = cmd
             };
@@ -520,9 +529,9 @@ namespace PelsaRel
                 .Split(new[] { "\r\n" }, StringSplitOptions.None)
                 .Where(line => line.IndexOf(serviceName ?? string.Empty, StringComparison.OrdinalIgnoreCase) >= 0);
 
-            // Joins the lines and splits on ':', so the exact, case-sensitive trimmed match below
-            // picks the service name out of "SERVICE_NAME: name" fragments.
-            var result = string.Concat(matchingLines).Replace("SERVICE_NAME", "").Split(':');
+            // Joins the lines with ':' and splits on ':', so the exact, case-sensitive trimmed match
+            // below picks the service name out of "SERVICE_NAME: name" fragments.
+            var result = string.Join(":", matchingLines).Replace("SERVICE_NAME", "").Split(':');
 
             return result.FirstOrDefault(x => x.Trim().Equals(serviceName));
         }

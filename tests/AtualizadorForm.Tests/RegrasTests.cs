@@ -1,4 +1,5 @@
 using AtualizadorForm.Tests.Infra;
+using Newtonsoft.Json.Linq;
 using PelsaRel;
 using PelsaRel.Controllers;
 using PelsaRel.DAO;
@@ -21,7 +22,7 @@ namespace AtualizadorForm.Tests
     /// <summary>
     /// The rules the jobs rest on: encrypted connection data, handler choice by project type,
     /// version comparison, duplicate databases, the management API client, the desktop
-    /// applications' updater catalog and the backup routine.
+    /// applications' updater catalog, the backup routine and what appcmd and sc.exe answer.
     /// </summary>
     [Collection("StandIns")]
     public class RegrasTests
@@ -168,6 +169,9 @@ namespace AtualizadorForm.Tests
             Assert.Equal("Servidor 'inexistente' não encontrado.", erro.Message);
             erro = Assert.Throws<Exception>(() => new ClientProjectHandler().UpdateProjectVersionMongoDb("inexistente", new UpdateVersionProjectMongoDb()));
             Assert.Contains("Servidor 'inexistente' não encontrado.", erro.Message);
+            // The updater project of a server the API does not find is added, and refused the same way.
+            erro = Assert.Throws<Exception>(() => new ServerController().AddProject("inexistente", new ClientProject().SetProjectID("CyviRelForm")));
+            Assert.Equal("Servidor 'inexistente' não encontrado.", erro.Message);
         }
 
         [Fact]
@@ -309,6 +313,45 @@ namespace AtualizadorForm.Tests
         public void RuntimeSemChaveNoRegistroNaoEstaInstalado()
         {
             Assert.False(new RuntimeNet8().IsInstalled);
+        }
+
+        // ---------- AppCmd and ServicesController: appcmd's and sc.exe's answers ----------
+
+        [Fact]
+        public void SiteAusenteEstaLivreENaoExiste()
+        {
+            var nome = "Livre" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+            Assert.True(AppCmd.SiteIsAvailable(nome));
+            Assert.False(AppCmd.SiteExists(nome));
+        }
+
+        [Fact]
+        public void ServicoComNomeDeExibicaoProprioEncontradoECriacaoRecusadaNaoViraInstalacao()
+        {
+            var arquivo = Path.Combine(Directory.CreateDirectory(Path.Combine(StandIns.Estado, "stubs")).FullName, "services.json");
+            var servicos = File.Exists(arquivo) ? JObject.Parse(File.ReadAllText(arquivo)) : new JObject();
+            // Installed by others: Worker_A is shown as "Worker_A (Inside)", Antigo as the new name.
+            var novo = "Worker_" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            servicos["Worker_A"] = new JObject { ["displayname"] = "Worker_A (Inside)" };
+            servicos["Antigo"] = new JObject { ["displayname"] = novo };
+            File.WriteAllText(arquivo, servicos.ToString());
+            try
+            {
+                Assert.True(ServicesController.ServiceExists("Worker_A"));
+
+                ServicesController.Install(novo, NovaPasta((novo.Replace("_", "") + ".exe", "")));
+                var log = Path.Combine(StandIns.Pasta, "Logs", DateTime.Now.ToString("yyyyMMdd") + ".txt");
+                using (var leitor = new StreamReader(new FileStream(log, FileMode.OpenOrCreate, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    Assert.DoesNotContain($"Instalado automaticamente ({novo})", leitor.ReadToEnd());
+                }
+            }
+            finally
+            {
+                ServicesController.Uninstall("Worker_A");
+                ServicesController.Uninstall("Antigo");
+            }
         }
     }
 }

@@ -306,11 +306,11 @@ namespace PelsaRel.Handlers
         /// </summary>
         public void AdicionarAtualizador(string serverId, ClientProject project)
         {
-            // The project list comes from a fresh GetCurrentServer call and is used without null
-            // checks on the returned server or its list.
-            var allProjectsInServer = ApiController.Instance.ApiClient.GetCurrentServer(serverId).Projects;
+            // The project list comes from a fresh GetCurrentServer call; a server not found (or
+            // without a list) leaves it null, and the project is then added.
+            var allProjectsInServer = ApiController.Instance.ApiClient.GetCurrentServer(serverId)?.Projects;
 
-            if (allProjectsInServer.Any(x => x.ProjectId.Equals("CyviRelForm", StringComparison.CurrentCulture)))
+            if (allProjectsInServer != null && allProjectsInServer.Any(x => x.ProjectId.Equals("CyviRelForm", StringComparison.CurrentCulture)))
             {
                 var atualizador = allProjectsInServer.FirstOrDefault(x => x.ProjectId.Equals("CyviRelForm", StringComparison.CurrentCulture));
 

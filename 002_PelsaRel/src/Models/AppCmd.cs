@@ -48,7 +48,7 @@ namespace PelsaRel.Models
                 // Adiciona o site
                 var result = string.Empty;
                 // An HTTPS-only site is created with no binding at all. The HTTPS binding is added
-                // only after appcmd reports success.
+                // only after appcmd reports success, and a failed binding fails the creation.
                 if (onlyHttps)
                 {
                     startInfo.Arguments = $"/c %SYSTEMROOT%\\System32\\inetsrv\\appcmd add site /name:{name} /physicalpath:\"{dir}\"";
@@ -60,9 +60,9 @@ namespace PelsaRel.Models
                     result = proc.StandardOutput.ReadToEnd();
 
                     // Verifica se retorna null ou se contém o termo ERROR
-                    if (!string.IsNullOrEmpty(result) && !result.Contains("ERROR"))
+                    if (!string.IsNullOrEmpty(result) && !result.Contains("ERROR") && !AddHttpsSiteBinding(name, port, domain))
                     {
-                        AddHttpsSiteBinding(name, port, domain);
+                        return false;
                     }
                 }
                 else
@@ -228,14 +228,14 @@ namespace PelsaRel.Models
             {
                 var proc = new Process();
                 var startInfo = GetProcess();
-                // Any netstat line containing ":port" counts as in use. For example, port 80 also
-                // matches ":8080", so the port is reported busy.
+                // findstr keeps every line containing ":port", e.g. ":8080" for port 80, so the port
+                // counts as in use only when a line's local address (second column) ends in it.
                 startInfo.Arguments = $@"/c netstat -ano | findStr :{port}";
                 proc.StartInfo = startInfo;
                 proc.Start();
                 var result = proc.StandardOutput.ReadToEnd();
                 
-                return string.IsNullOrEmpty(result);
+                return !result.Split('\n').Any(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries).ElementAtOrDefault(1)?.EndsWith($":{port}") == true);
             }
             catch (Exception e)
             {
@@ -255,14 +255,14 @@ namespace PelsaRel.Models
                 name = ToCmdArg(name);
                 var proc = new Process();
                 var startInfo = GetProcess();
-                // appcmd LIST SITE prints nothing when no site matches, so empty output means the
-                // name is free.
+                // appcmd LIST SITE prints an ERROR line when no site matches, so that or empty
+                // output means the name is free.
                 startInfo.Arguments = $@"/c %SYSTEMROOT%\System32\inetsrv\appcmd LIST SITE ""{name}""";
                 proc.StartInfo = startInfo;
                 proc.Start();
                 var result = proc.StandardOutput.ReadToEnd();
 
-                return string.IsNullOrEmpty(result);
+                return string.IsNullOrEmpty(result) || result.Contains("ERROR");
             }
             catch (Exception e)
             {
@@ -286,7 +286,7 @@ namespace PelsaRel.Models
                 proc.StartInfo = startInfo;
                 proc.Start();
                 var result = proc.StandardOutput.ReadToEnd();
-                return !string.IsNullOrEmpty(result);
+                return !(string.IsNullOrEmpty(result) || result.Contains("ERROR"));
             }
             catch (Exception e)
             {
@@ -372,8 +372,8 @@ namespace PelsaRel.Models
             procInf.Arguments = $@"/c %SYSTEMROOT%\system32\inetsrv\appcmd.exe SET SITE /site.name:{pubName} /+bindings.[protocol='https',bindingInformation='*:{port}:{domain}.apps-host.example']";
             proc.StartInfo = procInf;
             proc.Start();
-            proc.StandardOutput.ReadToEnd();
-            return true;
+            var result = proc.StandardOutput.ReadToEnd();
+            return !(string.IsNullOrEmpty(result) || result.Contains("ERROR"));
         }
 
         /// <summary>
@@ -708,10 +708,9 @@ namespace PelsaRel.Models
                 startInfo.Arguments = $@"/c %SYSTEMROOT%\System32\inetsrv\appcmd set apppool " + siteName + " /enable32BitAppOnWin64:true";
                 proc.StartInfo = startInfo;
                 proc.Start();
+                result = proc.StandardOutput.ReadToEnd();
             }
 
-            // The result reflects the earlier list output, not the set command, whose output is
-            // never read.
             return !(string.IsNullOrEmpty(result) || result.Contains("ERROR"));
         }
 

@@ -99,9 +99,10 @@ namespace PelsaRel.Infra.Repositorios
             }
             catch
             {
-                // An exception after the commit reaches this rollback on an already committed
-                // transaction, which can throw and replace the original error.
-                _transaction.Rollback();
+                // A committed transaction has no connection left, so an exception after the commit
+                // skips the rollback and keeps the original error.
+                if (_transaction.Connection != null)
+                    _transaction.Rollback();
 
                 throw;
             }
