@@ -172,6 +172,11 @@ namespace AtualizadorForm
                         if (_controller.IsNewServer())
                         {
                             OpenDataBaseDialog();
+                            // A cancelled first-run dialog closes the window: nothing else runs.
+                            if (_controller.IsNewServer())
+                            {
+                                return;
+                            }
                         }
                         else
                         {
@@ -213,10 +218,21 @@ namespace AtualizadorForm
                 Inside.Windows.Forms.CustomDialog.ShowInformation(this, "Ops. Parece que temos um problema.\n" + ex.Message + "\n" + ex.InnerException?.Message);
             }
 
-            // Runs on every path, including after a failure caught above.
+            // Runs on every path but a cancelled first run, including after a failure caught above.
             PelsaRel.ApplicationController.Instancia.GetLocalIpAddress();
         }
-        private async void InstallNewService() => await _controller.InstallNewServicesAsync();
+        private async void InstallNewService()
+        {
+            try
+            {
+                await _controller.InstallNewServicesAsync();
+            }
+            catch (Exception ex)
+            {
+                // Shown like Load's own failures; left unhandled on this thread it would end the process.
+                BeginInvoke(new Action(() => Inside.Windows.Forms.CustomDialog.ShowInformation(this, "Ops. Parece que temos um problema.\n" + ex.Message + "\n" + ex.InnerException?.Message)));
+            }
+        }
 
         #region Menus
         private void acHome_Click(object sender, EventArgs e)

@@ -217,6 +217,7 @@ namespace DevExpress.XtraEditors
             Controls.Add(caption);
             Size = new Size(100, 20);
             box.TextChanged += (s, e) => OnTextChanged(e);
+            box.Validated += (s, e) => OldEditValue = box.Text;
             box.KeyPress += (s, e) =>
             {
                 if (Properties.Numeric && !char.IsControl(e.KeyChar) && !char.IsDigit(e.KeyChar)) e.Handled = true;
@@ -246,8 +247,10 @@ namespace DevExpress.XtraEditors
 
         public RepositoryItemTextEdit Properties { get; }
         [Browsable(true)]
-        public override string Text { get => box.Text; set => box.Text = value ?? ""; }
+        public override string Text { get => box.Text; set => OldEditValue = box.Text = value ?? ""; }
         public object EditValue { get => box.Text; set => Text = Convert.ToString(value, CultureInfo.CurrentCulture); }
+        /// <summary>The last value set in code or left by the user (validated).</summary>
+        public object OldEditValue { get; private set; }
         protected override void OnGotFocus(EventArgs e) { base.OnGotFocus(e); box.Focus(); }
     }
 

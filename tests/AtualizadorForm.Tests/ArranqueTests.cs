@@ -136,6 +136,35 @@ namespace AtualizadorForm.Tests
             Assert.Contains("/silent", File.ReadAllText(registro));
         }
 
+        /// <summary>
+        /// A "Service" file where the folder should be makes the start's services install fail.
+        /// </summary>
+        [Fact]
+        public void FalhaDaInstalacaoDosServicosNaAberturaEMostradaEOProgramaContinua()
+        {
+            Ui.Limpar();
+            StandIns.NovoServidor();
+            HomeTests.LimparServicos();
+            var servico = Path.Combine(StandIns.Pasta, "Service");
+            File.WriteAllText(servico, "");
+            var form = Ui.Run(() =>
+            {
+                var f = new FrmPrincipal();
+                f.Show();
+                return f;
+            });
+            try
+            {
+                Ui.AguardarMensagem("Não foi possível localizar o executável do serviço CyviRel_Service");
+                Assert.True(Ui.Run(() => form.Visible));
+            }
+            finally
+            {
+                Principal.Fechar(form);
+                File.Delete(servico);
+            }
+        }
+
         [Fact]
         public void MenuTrazAPaginaCertaParaAFrente()
         {

@@ -48,8 +48,11 @@ namespace AtualizadorForm.Tests
             Ui.Campo<SimpleButton>(pagina, botao).PerformClick();
         });
 
+        private static DialogResult resultado;
+
         /// <summary>
-        /// Fills the dialog's fields (already loaded with the database when editing) and saves.
+        /// Fills the dialog's fields (already loaded with the database when editing) and saves; a
+        /// dialog left open by the save is closed, its result kept in resultado.
         /// </summary>
         private static void GravarNoDialogo(string banco, string usuario, string senha)
         {
@@ -61,6 +64,11 @@ namespace AtualizadorForm.Tests
                 Ui.Campo<TextEdit>(componente, "txtUser").Text = usuario;
                 Ui.Campo<TextEdit>(componente, "txtPassword").Text = senha;
                 Ui.Campo<SimpleButton>(componente, "gravarButton").PerformClick();
+                resultado = form.DialogResult;
+                if (resultado == DialogResult.None)
+                {
+                    form.Close();
+                }
             });
         }
 
@@ -100,8 +108,38 @@ namespace AtualizadorForm.Tests
             Clicar(pagina, "btnAdicionar");
 
             Assert.Contains(Ui.Mensagens, m => m.StartsWith("Banco de dados já está cadastrado."));
+            Assert.Equal(DialogResult.None, resultado);
             Assert.Single(BancosNaApi());
             Assert.Single(Linhas(pagina));
+        }
+
+        [Fact]
+        public void EditarParaOsDadosDeOutroBancoERecusado()
+        {
+            var pagina = AbrirConexoes();
+            ApplicationController.Instancia.SaveServer(new DataBase(StandIns.ServidorSql, "ClienteB", "clienteb", "ClienteB@1", new[] { 201, 202 }));
+            Ui.Run(() => pagina.RefreshData());
+            GravarNoDialogo("ClienteB", "clienteb", "ClienteB@1");
+
+            Clicar(pagina, "btnEditar", 0);
+
+            Assert.Contains(Ui.Mensagens, m => m.StartsWith("Banco de dados já está cadastrado."));
+            Assert.DoesNotContain("Banco de dados atualizado com sucesso.", Ui.Mensagens);
+            Assert.Equal(new[] { ("ClienteA", "101,102,103"), ("ClienteB", "201,202") }, BancosNaApi());
+        }
+
+        [Fact]
+        public void EditarBancoQueDivideUnidadeComOutroAlteraSoEle()
+        {
+            var pagina = AbrirConexoes();
+            ApplicationController.Instancia.SaveServer(new DataBase(StandIns.ServidorSql, "ClienteB", "clienteb", "ClienteB@1", new[] { 101 }));
+            Ui.Run(() => pagina.RefreshData());
+            GravarNoDialogo("ClienteB", "sa", "Senha@123");
+
+            Clicar(pagina, "btnEditar", 1);
+
+            Assert.Contains("Banco de dados atualizado com sucesso.", Ui.Mensagens);
+            Assert.Equal(new[] { ("ClienteA", "101,102,103"), ("ClienteB", "201,202") }, BancosNaApi());
         }
 
         [Fact]

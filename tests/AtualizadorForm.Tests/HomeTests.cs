@@ -3,6 +3,7 @@ using AtualizadorForm.Tests.Infra;
 using AtualizadorForm.UserControlsMenus;
 using DevExpress.XtraEditors;
 using PelsaRel;
+using PelsaRel.Enums;
 using System;
 using System.IO;
 using System.Linq;
@@ -138,6 +139,18 @@ namespace AtualizadorForm.Tests
         }
 
         [Fact]
+        public void InstalarComServicosJaEmExecucaoDevolveOBotao()
+        {
+            var home = AbrirHome();
+            ApplicationController.Instancia.Server.SetUpdaterStatus(ServiceStates.SERVICE_RUNNING).SetGuardianStatus(ServiceStates.SERVICE_RUNNING);
+
+            Clicar(home, "btnInstallService");
+
+            Assert.Equal("INSTALAR SERVIÇOS", Texto(home, "btnInstallService"));
+            Assert.True(Ui.Run(() => Ui.Campo<SimpleButton>(home, "btnInstallService").Enabled));
+        }
+
+        [Fact]
         public void ServicosNaoInstaladosOferecemInstalarEIniciarSemParar()
         {
             var home = AbrirHome();
@@ -184,7 +197,7 @@ namespace AtualizadorForm.Tests
             }
         }
 
-        private static void LimparServicos()
+        internal static void LimparServicos()
         {
             File.Delete(Principal.ServicosSc);
             foreach (var pasta in new[] { "Service", "Guardian" }.Select(p => Path.Combine(StandIns.Pasta, p)).Where(Directory.Exists))

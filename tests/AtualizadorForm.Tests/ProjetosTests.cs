@@ -38,6 +38,7 @@ namespace AtualizadorForm.Tests
         private const string VersaoApi = "IxverenServiceWebApiVersion.txt";
         private static int porta = 30000 + new Random().Next(20000);
         private static Form janela;
+        private static bool confirmarDuranteInstalacao;
         private readonly string pasta = Path.Combine(Path.GetTempPath(), "projetos-" + Guid.NewGuid().ToString("N"));
 
         public ProjetosTests()
@@ -85,6 +86,7 @@ namespace AtualizadorForm.Tests
         {
             var api = InstalarApi();
 
+            Assert.False(confirmarDuranteInstalacao, "CONFIRMAR habilitado durante a instalação");
             Assert.True(File.Exists(Path.Combine(api.Dir, "Content", "Site.css")), "arquivos de subpasta do pacote não copiados");
             var config = File.ReadAllText(Path.Combine(api.Dir, "AppSettings.config"));
             Assert.Contains($"value=\"{StandIns.ServidorSql}\"", config);
@@ -161,6 +163,24 @@ namespace AtualizadorForm.Tests
             Assert.Empty(ProjetosNaApi(ClientProjectsTypes.IXVEREN_SERVICE.Id));
         }
 
+        [Fact]
+        public void TipoDeProjetoApagadoVoltaATelaInicial()
+        {
+            Ui.Run(() =>
+            {
+                using (var form = new NewProjectFormDev(true))
+                {
+                    form.Show();
+                    Escolher(form, ClientProjectsTypes.IXVEREN_SERVICE);
+
+                    Ui.Campo<LookUpEdit>(form, "cbxProject").EditValue = null;
+
+                    Assert.Null(Ui.Campo<IProjectComponent>(form, "control"));
+                    Assert.False(Ui.Campo<SimpleButton>(form, "btnConfirm").Enabled);
+                }
+            });
+        }
+
         // ---------- J10 ----------
 
         [Fact]
@@ -235,6 +255,23 @@ namespace AtualizadorForm.Tests
             Assert.Contains($"key=\"servidor\" value=\"{StandIns.ServidorSql}\"", texto);
             Assert.Contains("key=\"database\" value=\"ClienteB\"", texto);
             Assert.NotNull(Iis()["ssl"][$"0.0.0.0:{subdominio}"]);
+        }
+
+        [Fact]
+        public void EditarApiSoComSubdominioAceitaAPortaDoSiteVazia()
+        {
+            var api = InstalarApi(subdominio: true);
+            var uc = Pagina();
+            Selecionar(uc, api.Id);
+            Ui.AoAbrir<EditProjectForm>(form =>
+            {
+                Texto(Ui.Campo<IProjectComponent>(form, "control"), "txtUPort", "");
+                Confirmar(form);
+            });
+            Clicar(uc, "btnEditProject");
+
+            Ui.AguardarMensagem("Projeto alterado com sucesso!");
+            Assert.Equal(0, (int)Projeto(api.Id)["port"]);
         }
 
         // ---------- J12 ----------
@@ -329,6 +366,8 @@ namespace AtualizadorForm.Tests
             var api = InstalarApi();
             InstalarHub(Pasta("hub"), "matriz");
             var hub = (string)ProjetoNaApi(ClientProjectsTypes.MESSAGE_HUB.Id)["clientProjectId"];
+            // The program's own entry has no project type.
+            var form = Registrar(new ClientProject().SetProjectID("CyviRelForm").SetDirectoryPath(Pasta("form")));
             foreach (var dir in new[] { api.Dir, Pasta("hub") })
             {
                 File.WriteAllText(Path.Combine(dir, "lixo.txt"), "");
@@ -336,7 +375,7 @@ namespace AtualizadorForm.Tests
             File.Delete(Path.Combine(api.Dir, "Content", "Site.css"));
             File.Delete(Path.Combine(Pasta("hub"), "MessageHubManager.exe"));
             var uc = Pagina();
-            Selecionar(uc, api.Id, hub);
+            Selecionar(uc, api.Id, hub, form);
             Clicar(uc, "btnReinstalar");
 
             Ui.AguardarMensagem("Processo concluído");
@@ -348,11 +387,10 @@ namespace AtualizadorForm.Tests
         }
 
         [Fact]
-        public void OnPremisesNovoGuardaAConexaoCifradaEAMantemAoReinstalar()
+        public void OnPremisesNovoMantemAConfiguracaoAoReinstalar()
         {
             var api = InstalarApi(tipo: ClientProjectsTypes.OnPremisesNovo);
             var config = Path.Combine(api.Dir, "appsettings.json");
-            Assert.DoesNotContain("ClienteA@1", File.ReadAllText(config));
             var uc = Pagina();
             Selecionar(uc, api.Id);
             Clicar(uc, "btnReinstalar");
@@ -497,6 +535,10 @@ namespace AtualizadorForm.Tests
                 if (Ui.Campo<PanelControl>(form, "panelProgressBar").Height == 0)
                 {
                     form.Close();
+                }
+                else
+                {
+                    confirmarDuranteInstalacao = Ui.Campo<SimpleButton>(form, "btnConfirm").Enabled;
                 }
             });
             Clicar(uc, "btnInstallProject");

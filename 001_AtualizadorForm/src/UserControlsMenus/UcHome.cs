@@ -216,6 +216,13 @@ namespace AtualizadorForm.UserControlsMenus
                 // Cleared before the refresh, on failure too. Otherwise RefreshServicesComponents
                 // would see the flag and return without redrawing, from then on.
                 _emAlteracao = false;
+                // The button leaves its "INSTALANDO" state whatever the services' state; the
+                // refresh below disables it again only for a pending state.
+                btnInstallService.BeginInvoke(new Action(() =>
+                {
+                    btnInstallService.Text = ServicesController.GetServiceStateStringButton(_controller.Server.UpdaterStatus);
+                    btnInstallService.Enabled = true;
+                }));
                 RefreshServicesComponents();
             }
         }
@@ -265,9 +272,9 @@ namespace AtualizadorForm.UserControlsMenus
             if(!int.TryParse(txtTarefasSimultaneas.Text, out int valor))
             {
                 CustomDialog.ShowWarnings(this, "Este campo aceita apenas números!");
-                // OldValue is resolved at runtime through dynamic, so the event args must expose
-                // it. Restoring a numeric old value raises this event again but passes the check.
-                txtTarefasSimultaneas.Text = ((dynamic)e).OldValue;
+                // The editor keeps its last validated value. Restoring a numeric old value raises
+                // this event again but passes the check.
+                txtTarefasSimultaneas.EditValue = txtTarefasSimultaneas.OldEditValue;
             }
            
         }

@@ -307,7 +307,7 @@ namespace PelsaRel.Handlers
                 ConnectionStrings = new
                 {
                     ConnectionString = EncryptConnection($"Data Source={dataBase.Server};User ID={dataBase.User};Password={dataBase.Password};Initial Catalog={dataBase.Name};Persist Security Info=true;TrustServerCertificate=True;MultipleActiveResultSets=True;Pooling=true;Max Pool Size=300;Min Pool Size=20;Connect Timeout=30;"),
-                    ConnectionStringFull = EncryptConnection($"Data Source={dataBase.Server};User ID={dataBase.User};Password={dataBase.Password};Initial Catalog={dataBase.Name};Persist Security Info=true;Connection TimeOut=30;MultipleActiveResultSets=True;TrustServerCertificate=True;")
+                    ConnectionStringFull = $"Data Source={dataBase.Server};User ID={dataBase.User};Password={dataBase.Password};Initial Catalog={dataBase.Name};Persist Security Info=true;Connection TimeOut=30;MultipleActiveResultSets=True;TrustServerCertificate=True;"
                 },
                 Authentication = new
                 {

@@ -34,8 +34,7 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
         }
 
         /// <summary>
-        /// Stored fields are encrypted and are decrypted only for display; the original units are
-        /// kept to locate this database on save.
+        /// Stored fields are encrypted and are decrypted only for display.
         /// </summary>
         private void CarregaCamposEdicao()
         {
@@ -177,12 +176,19 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
                                       this.txtUser.Text, txtPassword.Text)?.ToList() ?? new List<int>();
                 if (EditingDatabase)
                 {
-                    AtualizaBancoDados(unidades);
+                    if (!AtualizaBancoDados(unidades))
+                    {
+                        return;
+                    }
                 }
                 else
                 {
                     AdicionaBancoDados(unidades);
                 }
+                // Only a save closes the dialog and clears the fields; a failed connection test, an
+                // error or a cancelled confirmation leaves them for the user to correct.
+                ReturnToParent();
+                Clean();
             }
             catch (Exception ex)
             {
@@ -190,10 +196,6 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
             }
             finally
             {
-                // Runs even after an exception or a failed connection test, so the dialog closes
-                // and the fields are cleared in every case.
-                ReturnToParent();
-                Clean();
                 timer.Stop();
                 LogsCyviRel.Write(LogLevels.Error, "Atualizador", LogTypes.Information, $"Banco adicionado em (ms): {timer.Elapsed.TotalMilliseconds}");
             }
@@ -210,11 +212,11 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
             CustomDialog.ShowInformation(this, "Banco de dados adicionado com sucesso.");
         }
 
-        private void AtualizaBancoDados(List<int> unidades)
+        private bool AtualizaBancoDados(List<int> unidades)
         {
-            // Finds the edited database by the units it had when loaded (unidadesTemp), not by the
-            // newly read ones, because the edited connection may now report different units.
-            var databaseToUpdate = GetDatabaseByUnits(unidadesTemp);
+            // The edited database is the one loaded into the dialog, whatever units it or the
+            // others hold.
+            var databaseToUpdate = database;
             var databaseProjects = FindProjectsByDatabase(databaseToUpdate.Id);
             // Linked projects are moved to the edited database only after the user confirms;
             // Cancel leaves everything unchanged.
@@ -224,13 +226,17 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
                     "\nAo alterar para outro banco de dados, esses projetos serão vinculados ao novo banco de dados informado." +
                     "\nTem certeza que deseja fazer a alteração?", string.Empty, MessageBoxButtons.OKCancel).Equals(DialogResult.OK))
                 {
-                    return;
+                    return false;
                 }
             }
 
-            AtualizarBancoDados(databaseToUpdate, unidades, databaseProjects);
+            if (!AtualizarBancoDados(databaseToUpdate, unidades, databaseProjects))
+            {
+                throw new Exception("Banco de dados já está cadastrado.");
+            }
             UserControlsMenus.UcProjetos.Instance.RefreshData();
             CustomDialog.ShowInformation(this, "Banco de dados atualizado com sucesso.");
+            return true;
         }
 
         private IEnumerable<ClientProject> FindProjectsByDatabase(string databaseId)
@@ -284,6 +290,15 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
                 // GetDatabaseByUnits returns the first registered database that shares any unit,
                 // so with overlaps in several databases only that one is removed.
                 removedDb = GetDatabaseByUnits(unidades);
+                // It is removed only when the new data can then be saved: no other database holds
+                // the same connection, so the replacement never loses the existing one.
+                var novo = new DataBase(this.txtServer.Text, this.txtNameDatabase.Text, this.txtUser.Text, this.txtPassword.Text, unidades);
+                if (!controller.IsValidToSave(novo) && !novo.ConnectionString.Equals(removedDb.ConnectionString, StringComparison.OrdinalIgnoreCase))
+                {
+                    removedDb = null;
+                    CustomDialog.ShowInformation(this, "Banco de dados já está cadastrado.");
+                    return;
+                }
                 RemoverDB(removedDb);
             }
         }
@@ -377,7 +392,7 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
                 unidades);
 
             // Returns false without saving when the controller rejects the record; the caller
-            // ignores this result and still reports success.
+            // then reports the database as already registered.
             if (!controller.IsValidToSave(updated))
             {
                 return false;

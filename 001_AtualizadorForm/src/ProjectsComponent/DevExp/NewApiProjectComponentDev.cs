@@ -38,14 +38,14 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
         }
 
         /// <summary>
-        /// Mutates the passed project in place and assumes it is an APIClientProject; unlike
-        /// GetValues, an empty port box throws here instead of becoming 0.
+        /// Mutates the passed project in place and assumes it is an APIClientProject; as in
+        /// GetValues, an empty port box becomes 0.
         /// </summary>
         public void EditValues(ClientProject clientProject)
         {
             (clientProject as APIClientProject).
                 SetSiteName(txtSiteName.Text)
-                .SetPort(Convert.ToInt32(txtUPort.Text))
+                .SetPort(Convert.ToInt32(string.IsNullOrEmpty(txtUPort.Text) ? "0" : txtUPort.Text))
                 .SetUseSubdomain(cbxUseSubdomain.Checked)
                 .SetSubdomainName(cbxUseSubdomain.Checked ? txtSubdomainName.Text : string.Empty)
                 .SetSubdomainPort((cbxUseSubdomain.Checked && !string.IsNullOrEmpty(txtSubdomainPort.Text)) ? Convert.ToInt32(txtSubdomainPort.Text) : 0);
@@ -126,7 +126,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
                 {
                     ErrorList.Add(new ClientProjectError("Porta Dominio", "Campo obrigatório. Porta do dominio deve ser maior do que 442."));
                 }
-                else if (Convert.ToInt32(txtSubdomainPort.Text) == Convert.ToInt32(txtUPort.Text))
+                else if (!string.IsNullOrEmpty(txtUPort.Text) && Convert.ToInt32(txtSubdomainPort.Text) == Convert.ToInt32(txtUPort.Text))
                 {
                     ErrorList.Add(new ClientProjectError("Portas Identicas", "As portas do site e do domínio não podem ser iguais."));
                 }

@@ -140,10 +140,14 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
             ResetScreen();
 
             var projectType = cbxProject.EditValue as ClientProjectsTypes;
+            // A cleared combo (null) leaves the screen reset, as do NONE, SERVICE and
+            // ADMINISTRATOR, which leave control null, so no panel is added and the buttons stay
+            // disabled from ResetScreen.
+            if (projectType == null)
+            {
+                return;
+            }
 
-            // Throws if the value is not a ClientProjectsTypes, for example when it is cleared to
-            // null. NONE, SERVICE and ADMINISTRATOR leave control null, so no panel is added and
-            // the buttons stay disabled from ResetScreen.
             switch (projectType.Type)
             {
                 case PelsaRel.Enums.ProjectTypes.API:
@@ -198,10 +202,13 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
             }
             finally
             {
-                // Runs after every confirm, even a successful one or one that started an install.
-                // It enables both buttons again whenever both combos still hold a value, even
-                // while install progress is showing.
-                VerifyButons();
+                // Runs after every confirm. It enables both buttons again whenever both combos
+                // still hold a value, but not while install progress is showing: the install's
+                // end re-enables them (RemoveProgressBar) or closes the form.
+                if (!panelProgressBar.Visible)
+                {
+                    VerifyButons();
+                }
             }
         }
         private void InstallNewProject()
