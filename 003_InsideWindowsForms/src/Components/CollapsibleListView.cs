@@ -44,7 +44,8 @@ namespace Inside.Windows.Forms.Components
                 // native control reads the right layout.
                 group.cbSize = Marshal.SizeOf(typeof(LVGroup));
                 group.state = (int)state;
-                // Only state is flagged in mask; stateMask stays 0.
+                // stateMask names the state bits the control applies, here the ones being set.
+                group.stateMask = (int)state;
                 group.mask = 4; // LVGF_STATE
                 group.iGroupId = i;
 
