@@ -12,7 +12,6 @@ using DevExpress.XtraGrid.Views.Grid;
 using Newtonsoft.Json.Linq;
 using PelsaRel;
 using PelsaRel.Constantes;
-using PelsaRel.Handlers;
 using PelsaRel.Models;
 using PelsaRel.Models.ClientProjects;
 using System;
@@ -329,17 +328,13 @@ namespace AtualizadorForm.Tests
             Directory.CreateDirectory(Pasta("api"));
             File.WriteAllText(Path.Combine(Pasta("api"), VersaoApi), "1.0.0.0\r\n");
             var id = Registrar(Api("SiteAusente", NovaPorta(), Pasta("api")));
-            var projeto = ApplicationController.Instancia.Server.Projects.Single(p => p.ClientProjectID == id);
-            var fins = new List<string>();
-            Ui.Run(() => new ProjectHandlerFactory(ApplicationController.Instancia.Server, projeto).Update((ok, texto) => fins.Add($"{ok} {texto}")));
+            var uc = Pagina();
+            Selecionar(uc, id);
+            Clicar(uc, "barButtonItem1");
 
-            // The download ends on the UI thread, so each read there waits for the whole update.
-            var limite = DateTime.Now.AddSeconds(60);
-            while (Ui.Run(() => fins.Count) == 0 && DateTime.Now < limite)
-            {
-                Thread.Sleep(100);
-            }
-            Assert.Equal(new[] { "False Erro ao finalizar instalação arquivos" }, Ui.Run(() => fins.ToArray()));
+            Ui.AguardarMensagem("Erro ao finalizar instalação arquivos");
+            Ui.Run(() => { });
+            Assert.Equal(new[] { "Erro ao finalizar instalação arquivos\nPara mais informações, acesse o arquivo de LOG." }, Ui.Mensagens);
         }
 
         // ---------- J14 ----------

@@ -266,6 +266,12 @@ namespace AtualizadorForm.UserControlsMenus
                         progressBar.Visible = false;
                         labelProgressBar.Visible = false;
                         RefreshData();
+                        // A failed update ends with its failure, shown as the install shows it.
+                        if (!success)
+                        {
+                            CustomDialog.ShowInformation(this, result + "\nPara mais informações, acesse o arquivo de LOG.");
+                            return;
+                        }
                         // The success path only runs when the version differs from the one
                         // recorded in OriginalState. Otherwise the callback only hides the
                         // progress controls and refreshes.
