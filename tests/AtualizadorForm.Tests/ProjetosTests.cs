@@ -361,8 +361,6 @@ namespace AtualizadorForm.Tests
             var api = InstalarApi();
             InstalarHub(Pasta("hub"), "matriz");
             var hub = (string)ProjetoNaApi(ClientProjectsTypes.MESSAGE_HUB.Id)["clientProjectId"];
-            // The program's own entry has no project type.
-            var form = Registrar(new ClientProject().SetProjectID("CyviRelForm").SetDirectoryPath(Pasta("form")));
             foreach (var dir in new[] { api.Dir, Pasta("hub") })
             {
                 File.WriteAllText(Path.Combine(dir, "lixo.txt"), "");
@@ -370,7 +368,7 @@ namespace AtualizadorForm.Tests
             File.Delete(Path.Combine(api.Dir, "Content", "Site.css"));
             File.Delete(Path.Combine(Pasta("hub"), "MessageHubManager.exe"));
             var uc = Pagina();
-            Selecionar(uc, api.Id, hub, form);
+            Selecionar(uc, api.Id, hub);
             Clicar(uc, "btnReinstalar");
 
             Ui.AguardarMensagem("Processo concluído");

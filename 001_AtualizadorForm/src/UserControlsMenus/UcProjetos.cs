@@ -708,7 +708,7 @@ Deseja realmente executar este processo?") != DialogResult.Yes) return;
 
             foreach(var project in projects)
             {
-                if (ClientProjectsTypes.GetType(project.ProjectID)?.Type == ProjectTypes.OrderedUpdate)
+                if (ClientProjectsTypes.GetType(project.ProjectID).Type == ProjectTypes.OrderedUpdate)
                     toLast.Add(project);
                 else
                     toFirst.Add(project);

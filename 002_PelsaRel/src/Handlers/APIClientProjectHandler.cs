@@ -389,9 +389,9 @@ namespace PelsaRel.Handlers
 
         private void ConfigurarIxverenService(Server server, ClientProject project)
         {
-            // The presence of the .example template decides a fresh install from one that already
-            // has AppSettings.config.
-            if (File.Exists(project.DirectoryPath + "\\AppSettings.config.example"))
+            // The .example template without an AppSettings.config is a fresh install; an existing
+            // AppSettings.config (a reinstall brings the template back beside it) is kept and updated.
+            if (File.Exists(project.DirectoryPath + "\\AppSettings.config.example") && !File.Exists(project.DirectoryPath + "\\AppSettings.config"))
             {
                 ConfigurarNovoIxverenService(server, project);
             }
@@ -419,10 +419,9 @@ namespace PelsaRel.Handlers
                 }
             }
 
-            // The template is rewritten in place and then renamed over any AppSettings.config
-            // already there.
+            // The template is rewritten in place and then renamed, so AppSettings.config must not
+            // already exist or File.Move throws.
             SubstringFileText(appSettingsFile, appText);
-            File.Delete(appSettingsFileRename);
             File.Move(appSettingsFile, appSettingsFileRename);
         }
 
