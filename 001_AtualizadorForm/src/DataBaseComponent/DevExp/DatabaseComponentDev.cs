@@ -13,7 +13,6 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
     {
         private readonly ApplicationController controller;
         private DataBase database;
-        private List<int> unidadesTemp;
         private bool _ambiente;
 
         public bool EditingDatabase { get; private set; }
@@ -42,7 +41,6 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
             txtNameDatabase.Text = Encryption.Decrypt(database.Name);
             txtUser.Text = Encryption.Decrypt(database.User);
             txtPassword.Text = Encryption.Decrypt(database.Password);
-            unidadesTemp = database.Unidades;
         }
 
         private bool ValidarConexaoComBancoDados()
