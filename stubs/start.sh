@@ -6,7 +6,7 @@ set -e
 cd "$(dirname "$0")/.."
 ROOT=$PWD
 RUN=$ROOT/.run
-BIN=$ROOT/001_AtualizadorForm/bin/Debug/net48
+BIN=$ROOT/AtualizadorForm/bin/Debug/net48
 mkdir -p "$RUN"
 dotnet build AtualizadorNorthwind.slnx -nologo -v q
 
