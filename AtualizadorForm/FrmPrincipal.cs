@@ -137,7 +137,7 @@ namespace AtualizadorForm
             Application.Exit();
         }
 
-        private void ApplicationDevExp_Load(object sender, EventArgs e)
+        private void FrmPrincipal_Load(object sender, EventArgs e)
         {
             // Started before the elevation check, so it also runs in an instance that is about to
             // exit.
@@ -329,12 +329,12 @@ namespace AtualizadorForm
         }
 
         /// <summary>
-        /// e is the visibility applied to both sub-items.
+        /// visible is applied to both sub-items.
         /// </summary>
-        private void acBackupConexao_VisibleChange(bool e)
+        private void acBackupConexao_VisibleChange(bool visible)
         {
-            acConexoes.Visible = e;
-            acBackup.Visible = e;
+            acConexoes.Visible = visible;
+            acBackup.Visible = visible;
         }
 
         protected override void Dispose(bool disposing)
@@ -554,7 +554,7 @@ namespace AtualizadorForm
             this.NavigationControl = this.accordionControl1;
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Atualizador Northwind";
-            this.Load += new System.EventHandler(this.ApplicationDevExp_Load);
+            this.Load += new System.EventHandler(this.FrmPrincipal_Load);
             ((System.ComponentModel.ISupportInitialize)(this.accordionControl1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.fluentDesignFormControl1)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.fluentFormDefaultManager1)).EndInit();

@@ -9,7 +9,6 @@ using Inside.Windows.Forms;
 using System;
 using System.Threading.Tasks;
 using System.Windows.Forms;
-using PelsaRel.Models;
 using AtualizadorForm.Controllers;
 using DevExpress.XtraBars.Ribbon;
 using DevExpress.XtraEditors.Controls;
@@ -76,7 +75,7 @@ namespace AtualizadorForm.UserControlsMenus
             {
                 RefreshServicesComponents();
             }
-            lblDLLVersion.Text = "2.3.0";
+            lblDLLVersion.Text = CyviRelVersion.DLL_CURRENT_VERSION;
             txtServerSerial.Text = _controller.GetApplicationID();
             txtServerNickname.Text = _controller.Server?.ServerNickname ?? string.Empty;
             // A null at any level falls back to "1", matching the "(Default=1)" field labels.

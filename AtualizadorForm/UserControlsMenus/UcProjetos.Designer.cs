@@ -32,13 +32,13 @@ namespace AtualizadorForm.UserControlsMenus
             this.btnEditProject = new DevExpress.XtraBars.BarButtonItem();
             this.btnAddInstalledProject = new DevExpress.XtraBars.BarButtonItem();
             this.btnRemoveProject = new DevExpress.XtraBars.BarButtonItem();
-            this.btnUpdateProject2 = new DevExpress.XtraBars.BarButtonItem();
+            this.btnUpdateProject = new DevExpress.XtraBars.BarButtonItem();
             this.btnAtualizarCertificado = new DevExpress.XtraBars.BarButtonItem();
             this.bntLimparCacheIIS = new DevExpress.XtraBars.BarButtonItem();
             this.btnAtualizarSelecionados = new DevExpress.XtraBars.BarButtonItem();
             this.btnAbrirLocalInstalacao = new DevExpress.XtraBars.BarButtonItem();
             this.btnReinstalar = new DevExpress.XtraBars.BarButtonItem();
-            this.barButtonItem1 = new DevExpress.XtraBars.BarButtonItem();
+            this.btnAtualizarProjeto = new DevExpress.XtraBars.BarButtonItem();
             this.ribbonPage1 = new DevExpress.XtraBars.Ribbon.RibbonPage();
             this.rpGroupProjeto = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
             this.rpGroupAtualizacao = new DevExpress.XtraBars.Ribbon.RibbonPageGroup();
@@ -168,13 +168,13 @@ namespace AtualizadorForm.UserControlsMenus
             this.btnEditProject,
             this.btnAddInstalledProject,
             this.btnRemoveProject,
-            this.btnUpdateProject2,
+            this.btnUpdateProject,
             this.btnAtualizarCertificado,
             this.bntLimparCacheIIS,
             this.btnAtualizarSelecionados,
             this.btnAbrirLocalInstalacao,
             this.btnReinstalar,
-            this.barButtonItem1});
+            this.btnAtualizarProjeto});
             this.ribbonControl1.Location = new System.Drawing.Point(2, 2);
             this.ribbonControl1.MaxItemId = 14;
             this.ribbonControl1.Name = "ribbonControl1";
@@ -226,14 +226,14 @@ namespace AtualizadorForm.UserControlsMenus
             this.btnRemoveProject.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
             this.btnRemoveProject.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.btnRemoveProject_ItemClick);
             // 
-            // btnUpdateProject2
+            // btnUpdateProject
             // 
-            this.btnUpdateProject2.Caption = "Verificar Atualizações";
-            this.btnUpdateProject2.Enabled = false;
-            this.btnUpdateProject2.Id = 6;
-            this.btnUpdateProject2.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("btnUpdateProject2.ImageOptions.SvgImage")));
-            this.btnUpdateProject2.Name = "btnUpdateProject2";
-            this.btnUpdateProject2.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.btnUpdateProject_ItemClick);
+            this.btnUpdateProject.Caption = "Verificar Atualizações";
+            this.btnUpdateProject.Enabled = false;
+            this.btnUpdateProject.Id = 6;
+            this.btnUpdateProject.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("btnUpdateProject.ImageOptions.SvgImage")));
+            this.btnUpdateProject.Name = "btnUpdateProject";
+            this.btnUpdateProject.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.btnUpdateProject_ItemClick);
             // 
             // btnAtualizarCertificado
             // 
@@ -284,13 +284,13 @@ namespace AtualizadorForm.UserControlsMenus
             this.btnReinstalar.RibbonStyle = DevExpress.XtraBars.Ribbon.RibbonItemStyles.SmallWithText;
             this.btnReinstalar.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.btnReinstalar_ItemClick);
             // 
-            // barButtonItem1
+            // btnAtualizarProjeto
             // 
-            this.barButtonItem1.Caption = "Atualizar Projeto";
-            this.barButtonItem1.Id = 13;
-            this.barButtonItem1.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("barButtonItem1.ImageOptions.SvgImage")));
-            this.barButtonItem1.Name = "barButtonItem1";
-            this.barButtonItem1.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.barButtonItem1_ItemClick);
+            this.btnAtualizarProjeto.Caption = "Atualizar Projeto";
+            this.btnAtualizarProjeto.Id = 13;
+            this.btnAtualizarProjeto.ImageOptions.SvgImage = ((DevExpress.Utils.Svg.SvgImage)(resources.GetObject("btnAtualizarProjeto.ImageOptions.SvgImage")));
+            this.btnAtualizarProjeto.Name = "btnAtualizarProjeto";
+            this.btnAtualizarProjeto.ItemClick += new DevExpress.XtraBars.ItemClickEventHandler(this.btnAtualizarProjeto_ItemClick);
             // 
             // ribbonPage1
             // 
@@ -316,7 +316,7 @@ namespace AtualizadorForm.UserControlsMenus
             // rpGroupAtualizacao
             // 
             this.rpGroupAtualizacao.AllowTextClipping = false;
-            this.rpGroupAtualizacao.ItemLinks.Add(this.barButtonItem1, true);
+            this.rpGroupAtualizacao.ItemLinks.Add(this.btnAtualizarProjeto, true);
             this.rpGroupAtualizacao.ItemLinks.Add(this.btnAtualizarSelecionados);
             this.rpGroupAtualizacao.Name = "rpGroupAtualizacao";
             this.rpGroupAtualizacao.Text = "Atualização";
@@ -362,7 +362,7 @@ namespace AtualizadorForm.UserControlsMenus
         private DevExpress.XtraBars.BarButtonItem btnEditProject;
         private DevExpress.XtraBars.BarButtonItem btnAddInstalledProject;
         private DevExpress.XtraBars.BarButtonItem btnRemoveProject;
-        private DevExpress.XtraBars.BarButtonItem btnUpdateProject2;
+        private DevExpress.XtraBars.BarButtonItem btnUpdateProject;
         private DevExpress.XtraBars.BarButtonItem btnAtualizarCertificado;
         private DevExpress.XtraBars.Ribbon.RibbonPageGroup rpGroupCertificado;
         private DevExpress.XtraBars.BarButtonItem bntLimparCacheIIS;
@@ -379,6 +379,6 @@ namespace AtualizadorForm.UserControlsMenus
         private DevExpress.XtraGrid.Columns.GridColumn columnStatus;
         private DevExpress.XtraBars.BarButtonItem btnReinstalar;
         private DevExpress.Utils.Behaviors.BehaviorManager behaviorManager1;
-        private DevExpress.XtraBars.BarButtonItem barButtonItem1;
+        private DevExpress.XtraBars.BarButtonItem btnAtualizarProjeto;
     }
 }

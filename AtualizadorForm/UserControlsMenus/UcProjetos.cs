@@ -106,7 +106,7 @@ namespace AtualizadorForm.UserControlsMenus
         public void RefreshButtons()
         {
             btnAtualizarCertificado.Enabled = false;
-            btnUpdateProject2.Enabled = false;
+            btnUpdateProject.Enabled = false;
             btnEditProject.Enabled = false;
             btnRemoveProject.Enabled = false;
             btnInstallProject.Enabled = true;
@@ -123,7 +123,7 @@ namespace AtualizadorForm.UserControlsMenus
                 // project is looked up twice.
                 if(!projects.Any())
                 {
-                    CustomDialog.ShowInformation(this, $"Não há certificados expirados para serem atualizados.");
+                    CustomDialog.ShowInformation(this, "Não há certificados expirados para serem atualizados.");
                     return;
                 }
 
@@ -218,7 +218,7 @@ namespace AtualizadorForm.UserControlsMenus
         {
             try
             {
-                barButtonItem1.Enabled = false;
+                btnAtualizarProjeto.Enabled = false;
                 var project = GetSelectedProject();
                 // GetType may return null. An unknown project type counts as not deprecated.
                 if (ClientProjectsTypes.GetType(project.ProjectID)?.Deprecated ?? false)
@@ -239,7 +239,7 @@ namespace AtualizadorForm.UserControlsMenus
                         project.SetCurrentVersion(_handler.GetInstalledVersion());
                     }
 
-                    // NOVO: Atualizar no MongoDb
+                    // Atualizar no MongoDb
                     string cnpj = _controller.GetApplicationID();
                     UpdateVersionProjectMongoDb data = new UpdateVersionProjectMongoDb()
                     {
@@ -251,7 +251,7 @@ namespace AtualizadorForm.UserControlsMenus
 
                     if (project.ProjectID.Equals(ClientProjectsTypes.IXVEREN_SERVICE.Id, StringComparison.OrdinalIgnoreCase))
                     {
-                        AppCmd.RegistraDll($@"{Path.Combine(project.DirectoryPath, @"DllFuncoes\DLLFuncoesService.dll")}");
+                        AppCmd.RegistraDll(Path.Combine(project.DirectoryPath, @"DllFuncoes\DLLFuncoesService.dll"));
                     }
 
                     CustomDialog.ShowInformation(this, $"Projeto está atualizado\n Versão atual: {project.CurrentVersion}");
@@ -290,7 +290,7 @@ namespace AtualizadorForm.UserControlsMenus
 
                             if (project.ProjectID.Equals(ClientProjectsTypes.IXVEREN_SERVICE.Id, StringComparison.OrdinalIgnoreCase))
                             {
-                                AppCmd.RegistraDll($@"{Path.Combine(project.DirectoryPath, @"DllFuncoes\DLLFuncoesService.dll")}");
+                                AppCmd.RegistraDll(Path.Combine(project.DirectoryPath, @"DllFuncoes\DLLFuncoesService.dll"));
                             }
                             
                             CustomDialog.ShowInformation(this, $"O Projeto foi atualizado com sucesso!\n Versão atual: {project.CurrentVersion}");
@@ -313,9 +313,9 @@ namespace AtualizadorForm.UserControlsMenus
             }
             finally
             {
-                // barButtonItem1 stays disabled while this handler runs, which blocks repeated
+                // btnAtualizarProjeto stays disabled while this handler runs, which blocks repeated
                 // clicks.
-                barButtonItem1.Enabled = true;
+                btnAtualizarProjeto.Enabled = true;
                 RefreshData();
             }
         }
@@ -421,7 +421,7 @@ namespace AtualizadorForm.UserControlsMenus
 O tempo da indisponibilidade dependerá da quantidade de sites cadastrados no serviço.
 
 Deseja realmente executar este processo?") != DialogResult.Yes) return;
-                IniciarTimerProgresso($"Aguarde, limpando cache do IIS");
+                IniciarTimerProgresso("Aguarde, limpando cache do IIS");
                 // Disables the whole control until PararTimerProgresso sets Enabled back to true.
                 Enabled = false;
 
@@ -450,7 +450,7 @@ Deseja realmente executar este processo?") != DialogResult.Yes) return;
                     this.BeginInvoke(new Action((delegate ()
                     {
                         PararTimerProgresso();
-                        CustomDialog.ShowInformation(this, $"Processo finalizado");
+                        CustomDialog.ShowInformation(this, "Processo finalizado");
                         RefreshData();
 
                     })));
@@ -488,7 +488,7 @@ Deseja realmente executar este processo?") != DialogResult.Yes) return;
 
                 await _controller.AtualizarProjetosAsync(projects);
 
-                CustomDialog.ShowInformation(this, $"Processo concluído. Para mais informações, verifique os logs.");
+                CustomDialog.ShowInformation(this, "Processo concluído. Para mais informações, verifique os logs.");
             }
             catch (ValidationException ex)
             {
@@ -574,7 +574,7 @@ Deseja realmente executar este processo?") != DialogResult.Yes) return;
             if (this.gridViewProjects.SelectedRowsCount == 0) { return; }
             // A leading %TEMP%\ is replaced literally. GetTempPath already ends with a separator,
             // so the path gets no doubled backslash.
-            Process.Start($"{this.GetSelectedProject().DirectoryPath.Replace(@"%TEMP%\", Path.GetTempPath())}");
+            Process.Start(this.GetSelectedProject().DirectoryPath.Replace(@"%TEMP%\", Path.GetTempPath()));
         }
 
         private void gridCtrlProjects_DoubleClick(object sender, EventArgs e)
@@ -684,7 +684,7 @@ Deseja realmente executar este processo?") != DialogResult.Yes) return;
                     {
                         PararTimerProgresso();
 
-                        CustomDialog.ShowInformation(this, $"Processo concluído. Para mais informações, verifique os logs.");
+                        CustomDialog.ShowInformation(this, "Processo concluído. Para mais informações, verifique os logs.");
 
                         RefreshData();
 
@@ -721,7 +721,7 @@ Deseja realmente executar este processo?") != DialogResult.Yes) return;
         /// <summary>
         /// Same logic as the Verificar Atualizações button.
         /// </summary>
-        private void barButtonItem1_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
+        private void btnAtualizarProjeto_ItemClick(object sender, DevExpress.XtraBars.ItemClickEventArgs e)
         {
             btnUpdateProject_ItemClick(sender, e);
         }

@@ -299,7 +299,7 @@ namespace AtualizadorForm.Tests
             var versao = PublicarNovaVersao(ClientProjectsTypes.IXVEREN_SERVICE.Id, Versao(api.Dir, VersaoApi));
             var uc = Pagina();
             Selecionar(uc, api.Id);
-            Clicar(uc, "barButtonItem1");
+            Clicar(uc, "btnAtualizarProjeto");
 
             Ui.AguardarMensagem("O Projeto foi atualizado com sucesso!");
             Assert.Equal(versao, Versao(api.Dir, VersaoApi));
@@ -315,7 +315,7 @@ namespace AtualizadorForm.Tests
             File.WriteAllText(marca, "não apagar");
             var uc = Pagina();
             Selecionar(uc, api.Id);
-            Clicar(uc, "barButtonItem1");
+            Clicar(uc, "btnAtualizarProjeto");
 
             Assert.Contains("Projeto está atualizado", Ui.AguardarMensagem("Versão atual"));
             Assert.True(File.Exists(marca));
@@ -330,7 +330,7 @@ namespace AtualizadorForm.Tests
             var id = Registrar(Api("SiteAusente", NovaPorta(), Pasta("api")));
             var uc = Pagina();
             Selecionar(uc, id);
-            Clicar(uc, "barButtonItem1");
+            Clicar(uc, "btnAtualizarProjeto");
 
             Ui.AguardarMensagem("Erro ao finalizar instalação arquivos");
             Ui.Run(() => { });

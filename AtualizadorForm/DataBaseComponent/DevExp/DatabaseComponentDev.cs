@@ -306,8 +306,7 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
             // Looks up the database that now owns these units, which must happen after the old one
             // was removed and the new one saved; otherwise it would find the removed entry.
             var newDatabase = GetDatabaseByUnits(unidades);
-            var newDatabaseId = newDatabase.Id;
-            UpdateProjectsDatabaseId(removedDb.Id, newDatabaseId);
+            UpdateProjectsDatabaseId(removedDb.Id, newDatabase.Id);
         }
 
         public void CriarServidor(IEnumerable<int> unidades, out DataBase removedDb)
@@ -482,7 +481,7 @@ namespace AtualizadorForm.DataBaseComponent.DevExp
             // control stays open.
             if (ParentForm.Name == "NewDatabaseFormDev")
             {
-                Form parent = ParentForm as NewDatabaseFormDev;
+                Form parent = ParentForm;
                 parent.DialogResult = DialogResult.OK;
                 parent.Close();
             }

@@ -29,12 +29,10 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
         {
             // An empty port box becomes 0 so Convert.ToInt32 does not throw; subdomain name and
             // port are cleared to empty and 0 whenever the subdomain box is unchecked.
-            var clientProject = new APIClientProject(ProjectId, txtSiteName.Text, Convert.ToInt32(string.IsNullOrEmpty(txtUPort.Text) ? "0" : txtUPort.Text), selectFolderComponentDev.SelectedPath)
+            return new APIClientProject(ProjectId, txtSiteName.Text, Convert.ToInt32(string.IsNullOrEmpty(txtUPort.Text) ? "0" : txtUPort.Text), selectFolderComponentDev.SelectedPath)
                 .SetUseSubdomain(cbxUseSubdomain.Checked)
                 .SetSubdomainName(cbxUseSubdomain.Checked ? txtSubdomainName.Text : string.Empty)
                 .SetSubdomainPort((cbxUseSubdomain.Checked && !string.IsNullOrEmpty(txtSubdomainPort.Text)) ? Convert.ToInt32(txtSubdomainPort.Text) : 0);
-
-            return clientProject;
         }
 
         /// <summary>

@@ -34,8 +34,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
 
         public ClientProject GetValues()
         {
-            var clientProject = new ClientProject().SetProjectID(ProjectId).SetDirectoryPath(selectFolderComponent.SelectedPath);
-            return clientProject;
+            return new ClientProject().SetProjectID(ProjectId).SetDirectoryPath(selectFolderComponent.SelectedPath);
         }
 
         public void SetValues(ClientProject project)

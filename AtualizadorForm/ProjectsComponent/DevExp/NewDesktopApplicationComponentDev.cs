@@ -23,7 +23,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
         private IContainer components;
         private TextEdit txtTempPath;
         private SelectFolderComponentDev selectFolderComponentDev;
-        private Label txtCaminhoDest;
+        private Label lblCaminhoDest;
 
         public NewDesktopApplicationComponentDev(string projectId)
         {
@@ -37,12 +37,12 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
         }
 
         /// <summary>
-        /// Any existing directory is replaced by the temporary path; the cast throws if the project
-        /// is not a DesktopApplicationProject.
+        /// Any existing directory is replaced by the temporary path; a project that is not a
+        /// DesktopApplicationProject throws.
         /// </summary>
         public void EditValues(ClientProject clientProject)
         {
-            ((DesktopApplicationProject)(clientProject as DesktopApplicationProject)).SetDirectoryPath(Path.Combine("%TEMP%", ProjectId));
+            (clientProject as DesktopApplicationProject).SetDirectoryPath(Path.Combine("%TEMP%", ProjectId));
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
         {
             this.txtTempPath = new TextEdit();
             this.selectFolderComponentDev = new SelectFolderComponentDev();
-            this.txtCaminhoDest = new Label();
+            this.lblCaminhoDest = new Label();
             ((ISupportInitialize)(this.txtTempPath.Properties)).BeginInit();
             this.SuspendLayout();
             // 
@@ -131,20 +131,20 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
             this.selectFolderComponentDev.Size = new Size(400, 59);
             this.selectFolderComponentDev.TabIndex = 3;
             // 
-            // txtCaminhoDest
+            // lblCaminhoDest
             // 
-            this.txtCaminhoDest.AutoSize = true;
-            this.txtCaminhoDest.Location = new Point(3, 73);
-            this.txtCaminhoDest.Name = "txtCaminhoDest";
-            this.txtCaminhoDest.Size = new Size(173, 13);
-            this.txtCaminhoDest.TabIndex = 4;
-            this.txtCaminhoDest.Text = "Informe o destino de instalação:";
+            this.lblCaminhoDest.AutoSize = true;
+            this.lblCaminhoDest.Location = new Point(3, 73);
+            this.lblCaminhoDest.Name = "lblCaminhoDest";
+            this.lblCaminhoDest.Size = new Size(173, 13);
+            this.lblCaminhoDest.TabIndex = 4;
+            this.lblCaminhoDest.Text = "Informe o destino de instalação:";
             // 
             // NewDesktopApplicationComponentDev
             // 
             this.AutoScaleDimensions = new SizeF(6F, 13F);
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.Controls.Add(this.txtCaminhoDest);
+            this.Controls.Add(this.lblCaminhoDest);
             this.Controls.Add(this.selectFolderComponentDev);
             this.Controls.Add(this.txtTempPath);
             this.Name = "NewDesktopApplicationComponentDev";

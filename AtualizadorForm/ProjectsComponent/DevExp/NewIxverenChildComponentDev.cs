@@ -16,7 +16,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp {
         public List<ClientProjectError> ErrorList { get; private set; }
 
         private readonly ApplicationController controller;
-        private readonly ClientProjectsTypes _project;
+        private readonly ClientProjectsTypes _projectType;
 
         private System.ComponentModel.IContainer components;
         private LookUpEdit cbxIxverenService;
@@ -27,7 +27,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp {
 
             controller = ApplicationController.Instancia;
 
-            _project = ClientProjectsTypes.GetType(projectId);
+            _projectType = ClientProjectsTypes.GetType(projectId);
             ErrorList = new List<ClientProjectError>();
 
             var projectList = new Dictionary<string, string>();
@@ -57,7 +57,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp {
                 throw new Exception($"Não foi possível encontrar uma instância do Ixveren Service com o Id \"{ixverenServiceID}\"");
 
             (clientProject as IxverenChildProject).SetDirectoryPath(
-                $@"{ixverenService.DirectoryPath}\{_project.DirectoryName}"
+                $@"{ixverenService.DirectoryPath}\{_projectType.DirectoryName}"
                 );
         }
 
@@ -69,8 +69,8 @@ namespace AtualizadorForm.ProjectsComponent.DevExp {
 
             // Same path rule as EditValues and ValidateProcess, e.g. "C:\Svc" plus "Portal" gives
             // "C:\Svc\Portal".
-            var dir = $@"{ixverenService.DirectoryPath}\{_project.DirectoryName}";
-            return new IxverenChildProject(_project.Id, dir);
+            var dir = $@"{ixverenService.DirectoryPath}\{_projectType.DirectoryName}";
+            return new IxverenChildProject(_projectType.Id, dir);
         }
 
         public void SetValues(ClientProject project) {
@@ -93,7 +93,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp {
 
             string ixverenServiceID = cbxIxverenService.EditValue.ToString();
             ClientProject ixverenService = ApplicationController.Instancia.Server.Projects.Find(p => p.ClientProjectID == ixverenServiceID);
-            string dir = $@"{ixverenService.DirectoryPath}\{_project.DirectoryName}";
+            string dir = $@"{ixverenService.DirectoryPath}\{_projectType.DirectoryName}";
 
             if (project.ProjectID.Equals(ClientProjectsTypes.PORTAL.Id)) {
                 // Old and new portal editions are kept exclusive per folder. The paths are

@@ -102,7 +102,7 @@ namespace AtualizadorForm.ProjectsComponent.DevExp
             // 
             // btnConfirm
             // 
-            this.btnConfirm.Appearance.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(96)))), ((int)(((byte)(44)))), ((int)(((byte)(132)))));
+            this.btnConfirm.Appearance.BackColor = System.Drawing.Color.FromArgb(96, 44, 132);
             this.btnConfirm.Appearance.Font = new System.Drawing.Font("Segoe UI Semibold", 8.25F, System.Drawing.FontStyle.Bold);
             this.btnConfirm.Appearance.Options.UseBackColor = true;
             this.btnConfirm.Appearance.Options.UseFont = true;
