@@ -276,7 +276,7 @@ namespace PelsaRel
                 if (lastVersion == "")
                 {
                     LogsCyviRel.Write(LogLevels.Information, projectName, LogTypes.Information, "ProjectIsUpdated(projectName, currentVersion) => lastVersion: EMPTY VERSION");
-                    lastVersion = "0.0.0.0";
+                    lastVersion = ProjectHandler.emptyVersion;
                 }
 
                 Version versionA = new Version(lastVersion);
@@ -362,7 +362,7 @@ namespace PelsaRel
 
         public bool TestarConexaoApi()
         {
-            var server = ServerController.GetServer(string.Empty);
+            ServerController.GetServer(string.Empty);
             return true;
 
         }

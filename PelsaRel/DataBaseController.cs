@@ -135,10 +135,10 @@ namespace PelsaRel
                 try
                 {
                     sqlConnection.Open();
-                    using (var cmd1 = new SqlCommand("SELECT @@VERSION", sqlConnection))
+                    using (var versionCommand = new SqlCommand("SELECT @@VERSION", sqlConnection))
                     {
-                        cmd1.CommandTimeout = (int)TimeSpan.FromMinutes(2).TotalSeconds;
-                        using (var dataReader = cmd1.ExecuteReader())
+                        versionCommand.CommandTimeout = (int)TimeSpan.FromMinutes(2).TotalSeconds;
+                        using (var dataReader = versionCommand.ExecuteReader())
                         {
                             // Only the last row read is kept in version.
                             while (dataReader.Read())

@@ -172,7 +172,7 @@ namespace PelsaRel
                 var instanceId = string.IsNullOrWhiteSpace(instanceName) ? string.Empty : $"_{instanceName}";
                 var serviceAndInstance = $"{serviceName}{instanceId}";
 
-                var state = ServicesController.GetServiceState($"{serviceAndInstance}");
+                var state = ServicesController.GetServiceState(serviceAndInstance);
 
                 switch (state)
                 {
@@ -185,7 +185,7 @@ namespace PelsaRel
                     case ServiceStates.SERVICE_START_PENDING:
                         break;
                     default:
-                        using (var controller = new ServiceController($"{serviceAndInstance}"))
+                        using (var controller = new ServiceController(serviceAndInstance))
                         {
                             // Reference comparison against the shared empty array: an empty array
                             // built elsewhere goes to Start(args) instead.
@@ -202,7 +202,7 @@ namespace PelsaRel
                                 controller.Start(args);
                         }
 
-                        LogsCyviRel.Write(LogLevels.Information, $"{serviceAndInstance}", LogTypesService.Start);
+                        LogsCyviRel.Write(LogLevels.Information, serviceAndInstance, LogTypesService.Start);
                         break;
                 }
             }
@@ -342,9 +342,9 @@ namespace PelsaRel
             switch (serviceName)
             {
                 case "CyviRelService":
-                    return "1.1";
+                    return CyviRelVersion.ATUALIZADOR_SERVICE_CURRENT_VERSION;
                 case "CyviRelGuardian":
-                    return "1.1";
+                    return CyviRelVersion.ATUALIZADOR_GUARDIAN_CURRENT_VERSION;
                 case "CyviRel_Guardian":
                     return GetInstalledVersion(serviceName);
                 case "CyviRel_Service":
@@ -396,8 +396,6 @@ namespace PelsaRel
                         break;
                 }
 
-                var projectHandler = new Handlers.ProjectHandler();
-
                 // Names other than the two handled above leave filePath empty, which File.Exists
                 // reports as missing, giving "0.0.0".
                 if (!System.IO.File.Exists(filePath))
@@ -406,8 +404,7 @@ namespace PelsaRel
                 }
                 // Only the first line is used; an empty file throws IndexOutOfRangeException,
                 // which is logged and rethrown.
-                var version = System.IO.File.ReadAllLines(filePath)[0].Trim();
-                return version;
+                return System.IO.File.ReadAllLines(filePath)[0].Trim();
             }
             catch (Exception)
             {

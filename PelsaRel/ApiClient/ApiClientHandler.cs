@@ -34,9 +34,9 @@ namespace PelsaRel.ApiClient
 
         private const string UpdateServicesStatusResource = "/api/v1/servers/updateservicesstatus";
 
-        private const string UpdateServerNickName = "/api/v1/servers/updateservernickname";
+        private const string UpdateServerNicknameResource = "/api/v1/servers/updateservernickname";
 
-        private const string UpdateMaxDegreeOfParallelism = "/api/v1/servers/updatemaxdegreeofparallelism";
+        private const string UpdateMaxDegreeOfParallelismResource = "/api/v1/servers/updatemaxdegreeofparallelism";
 
         private const string AddDataBaseResource = "/api/v1/servers/adddatabase";
 
@@ -107,9 +107,9 @@ namespace PelsaRel.ApiClient
 
             RestRequest restRequest = new RestRequest(HealthCheckResource, Method.GET);
 
-            var teste = this.restClient.Execute(restRequest);
+            var response = this.restClient.Execute(restRequest);
 
-            return teste.StatusCode == HttpStatusCode.OK;
+            return response.StatusCode == HttpStatusCode.OK;
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace PelsaRel.ApiClient
         {
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
-            RestRequest restRequest = new RestRequest(UpdateServerNickName, Method.PUT);
+            RestRequest restRequest = new RestRequest(UpdateServerNicknameResource, Method.PUT);
 
             restRequest.AddHeader("serverId", input.ServerId);
 
@@ -299,7 +299,7 @@ namespace PelsaRel.ApiClient
         {
             ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
 
-            RestRequest restRequest = new RestRequest(UpdateMaxDegreeOfParallelism, Method.PUT);
+            RestRequest restRequest = new RestRequest(UpdateMaxDegreeOfParallelismResource, Method.PUT);
 
             restRequest.AddHeader("serverId", input.ServerId);
 

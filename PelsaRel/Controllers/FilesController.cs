@@ -19,7 +19,7 @@ namespace PelsaRel.Controllers
         // Download
         public static string GetPath(PathTypes pathType = PathTypes.LOCAL, string projectName = null)
         {
-            var path = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.ToString()) + "\\";
+            var path = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + "\\";
             if (pathType == PathTypes.LOCAL)
                 return path;
 
@@ -53,7 +53,6 @@ namespace PelsaRel.Controllers
         {
             try
             {
-                var clientProject = ClientProjectsTypes.GetType(projectName);
                 var webClient = new WebClient
                 {
                     Headers =
@@ -84,7 +83,6 @@ namespace PelsaRel.Controllers
         {
             try
             {
-                var clientProject = ClientProjectsTypes.GetType(projectName);
                 using (var webClient = new WebClient
                 {
                     Headers =
@@ -110,7 +108,6 @@ namespace PelsaRel.Controllers
         {
             try
             {
-                var clientProject = ClientProjectsTypes.GetType(projectName);
                 using (var webClient = new WebClient())
                 {
                     webClient.Headers.Add("Cache-Control", "no-cache");

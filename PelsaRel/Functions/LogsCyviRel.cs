@@ -13,7 +13,7 @@ namespace PelsaRel.Functions
         /// separator, since GetDirectoryName drops only the trailing separator; logs therefore land
         /// in a Logs folder beside the application folder.
         /// </summary>
-        private static readonly string LogPath = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory.ToString()) + "\\Logs";
+        private static readonly string LogPath = Path.GetDirectoryName(AppDomain.CurrentDomain.BaseDirectory) + "\\Logs";
 
         private static Logger log = null;
 

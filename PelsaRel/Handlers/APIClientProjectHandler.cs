@@ -469,9 +469,9 @@ namespace PelsaRel.Handlers
                     // key="servidor" value="X" /> the slice is X.
                     int beginIndex = line.IndexOf("value=\"") + 7;
                     int endIndex = line.LastIndexOf("\"");
-                    string old_ = line.Substring(beginIndex, endIndex - beginIndex);
+                    string oldValue = line.Substring(beginIndex, endIndex - beginIndex);
                     // Only the value slice is swapped, so an empty old value is filled in too.
-                    string replaceLine = line.Remove(beginIndex, old_.Length).Insert(beginIndex, pair.Value);
+                    string replaceLine = line.Remove(beginIndex, oldValue.Length).Insert(beginIndex, pair.Value);
                     // Replacement runs over the whole file text, so any other identical line is
                     // rewritten too.
                     appText = appText.Replace(line, replaceLine);
@@ -495,10 +495,10 @@ namespace PelsaRel.Handlers
         {
             var appsettingsProductionFile = project.DirectoryPath + "\\appsettings.Production.json";
             // A missing file throws here, and the update hook calling this does not catch it.
-            string fileContent0 = File.ReadAllText(appsettingsProductionFile);
+            string fileContent = File.ReadAllText(appsettingsProductionFile);
 
             // OnPremisesApi nova atualização utiliza ElasticApm no appsettings.Production.json, versões antigas apenas ConnectionString
-            if (!fileContent0.Contains("ElasticApm"))
+            if (!fileContent.Contains("ElasticApm"))
             {
                 File.Delete(appsettingsProductionFile);
                 ConfigurarOnPremisesApi(server, project);

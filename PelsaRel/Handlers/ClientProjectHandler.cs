@@ -122,14 +122,12 @@ namespace PelsaRel.Handlers
                     throw new ArgumentException($"Não foi possível localizar o arquivo de versão {value}");
                 }
 
-                var returnValue = File.ReadAllLines(versionFile)[0].Trim();
-
-                return returnValue;
+                return File.ReadAllLines(versionFile)[0].Trim();
 
             }
             catch
             {
-                LogsCyviRel.Write(LogLevels.Information, project.ProjectID, LogTypes.Information, $"Empty version returned with error");
+                LogsCyviRel.Write(LogLevels.Information, project.ProjectID, LogTypes.Information, "Empty version returned with error");
                 throw;
             }
 

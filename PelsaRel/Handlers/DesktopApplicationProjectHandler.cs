@@ -27,8 +27,7 @@ namespace PelsaRel.Handlers
             var proj = (DesktopApplicationProject)project;
             try
             {
-                var value = atualizacaoBancoDados.GetVersaoPrograma(controller.Server, proj);
-                return value;
+                return atualizacaoBancoDados.GetVersaoPrograma(controller.Server, proj);
             }
             catch
             {

@@ -224,7 +224,7 @@ namespace PelsaRel.Handlers
                                             .SetInternal(server.Internal)
                                             .SetUser(server.Internal ? server.User : string.Empty)
 
-                                            .SetDllVersion("2.3.0");
+                                            .SetDllVersion(CyviRelVersion.DLL_CURRENT_VERSION);
 
             string serverId = ApiController.Instance.ApiClient.NewServer(serverInput);
 

@@ -387,7 +387,7 @@ namespace PelsaRel.Models
             ProcessStartInfo procInf = GetProcess();
             // Binds whatever hash GetLastHash returns from the LocalMachine My store to all IPv4
             // addresses on the port.
-            procInf.Arguments = $@"/c NETSH HTTP ADD SSLCERT IPPORT=0.0.0.0:{port} CERTSTORENAME=My CERTHASH={GetLastHash()} APPID={{00112233-4455-6677-8899-AABBCCDDEEFF}}";
+            procInf.Arguments = $@"/c NETSH HTTP ADD SSLCERT IPPORT=0.0.0.0:{port} CERTSTORENAME=My CERTHASH={GetLastHash()} APPID={{{CertificateController.APPID}}}";
 
             proc.StartInfo = procInf;
             proc.Start();
@@ -434,8 +434,6 @@ namespace PelsaRel.Models
                 Process proc = new Process();
                 ProcessStartInfo procInf = new ProcessStartInfo()
                 {
-                    // No quotes around the path: Process takes FileName as the file's name
-                    // (Mono then finds no file named with the quotes).
                     FileName = FilesController.GetPath(PathTypes.DOWNLOAD, "CyviRelForm") + "CyviRelSetup.exe",
                     Verb = "runas"
                 };
@@ -457,7 +455,7 @@ namespace PelsaRel.Models
             ProcessStartInfo procInf = GetProcess();
             // Every call adds another rule with the same name, and the ports are joined with
             // commas. For example, {80,443} gives "localport=80,443".
-            procInf.Arguments = $@"/c netsh advfirewall firewall add rule name=""{"SollaNixTCP"}"" DIR=in action=allow protocol=TCP localport=" + string.Join(",", ports);
+            procInf.Arguments = $@"/c netsh advfirewall firewall add rule name=""SollaNixTCP"" DIR=in action=allow protocol=TCP localport=" + string.Join(",", ports);
             proc.StartInfo = procInf;
             proc.Start();
             proc.StandardOutput.ReadToEnd();
@@ -619,15 +617,15 @@ namespace PelsaRel.Models
             proc.StartInfo = procInf;
             proc.Start();
             var serviceies = proc.StandardOutput.ReadToEnd();
-            System.Collections.Generic.List<string> teste = new System.Collections.Generic.List<string>();
+            System.Collections.Generic.List<string> serviceLines = new System.Collections.Generic.List<string>();
             // The output is split on '\r' only, so each line still starts with '\n'. The later
             // Trim removes it from the service name.
-            teste.AddRange(serviceies.Split('\r'));
-            teste = teste.Where(x => x.Contains('(') && x.Contains(')')).ToList();
+            serviceLines.AddRange(serviceies.Split('\r'));
+            serviceLines = serviceLines.Where(x => x.Contains('(') && x.Contains(')')).ToList();
 
-            foreach (string te in teste)
+            foreach (string serviceLine in serviceLines)
             {
-                string service = te.Substring(te.IndexOf('(') + 1, te.IndexOf(')') - te.IndexOf('(') - 1).Trim();
+                string service = serviceLine.Substring(serviceLine.IndexOf('(') + 1, serviceLine.IndexOf(')') - serviceLine.IndexOf('(') - 1).Trim();
                 if (iniciar)
                 {
                     procInf.Arguments = $"/c net start {service.Trim()} /y";
@@ -694,7 +692,7 @@ namespace PelsaRel.Models
             siteName = ToCmdArg(siteName);
             var proc = new Process();
             var startInfo = GetProcess();
-            startInfo.Arguments = $@"/c %SYSTEMROOT%\System32\inetsrv\appcmd list apppool " + siteName + " /text:enable32BitAppOnWin64";
+            startInfo.Arguments = @"/c %SYSTEMROOT%\System32\inetsrv\appcmd list apppool " + siteName + " /text:enable32BitAppOnWin64";
             proc.StartInfo = startInfo;
             proc.Start();
             var result = proc.StandardOutput.ReadToEnd();
@@ -705,7 +703,7 @@ namespace PelsaRel.Models
                 return true;
             else
             {
-                startInfo.Arguments = $@"/c %SYSTEMROOT%\System32\inetsrv\appcmd set apppool " + siteName + " /enable32BitAppOnWin64:true";
+                startInfo.Arguments = @"/c %SYSTEMROOT%\System32\inetsrv\appcmd set apppool " + siteName + " /enable32BitAppOnWin64:true";
                 proc.StartInfo = startInfo;
                 proc.Start();
                 result = proc.StandardOutput.ReadToEnd();

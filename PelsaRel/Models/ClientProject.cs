@@ -94,7 +94,7 @@ namespace PelsaRel.Models
         {
             // Only APIClientProject instances can be expired. The check compares the exact type
             // name, so subclasses of it return false.
-            return GetType().Name == typeof(Models.ClientProjects.APIClientProject).Name && !CertificateController.IsUpdated(((Models.ClientProjects.APIClientProject)(object)this).SubdomainPort);
+            return GetType().Name == typeof(Models.ClientProjects.APIClientProject).Name && !CertificateController.IsUpdated(((Models.ClientProjects.APIClientProject)this).SubdomainPort);
         }
 
         public bool IsDepracated()

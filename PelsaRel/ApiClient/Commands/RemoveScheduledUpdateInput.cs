@@ -7,11 +7,7 @@ namespace PelsaRel.ApiClient.Commands
     /// </summary>
     public class RemoveScheduledUpdateInput : ServerInput
     {
-        /// <summary>
-        /// The blank line below does not matter; the attribute still applies to ScheduledId.
-        /// </summary>
         [JsonProperty("scheduledId")]
-
         public string? ScheduledId { get; set; }
 
         public RemoveScheduledUpdateInput SetServerId(string value)

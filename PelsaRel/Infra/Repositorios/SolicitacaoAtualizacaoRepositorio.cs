@@ -117,16 +117,16 @@ namespace PelsaRel.Infra.Repositorios
                 File.Create(DiretorioDB).Close();
             }
 
-            using (var _connection = new SqliteConnection(_connectionString))
+            using (var connection = new SqliteConnection(_connectionString))
             {
-                _connection.Open();
+                connection.Open();
 
-                using (var cmd = new SqliteCommand(CriarTabelaSolicitacaoScript(), _connection))
+                using (var cmd = new SqliteCommand(CriarTabelaSolicitacaoScript(), connection))
                 {
                     cmd.ExecuteScalar();
                 }
 
-                using (var cmd = new SqliteCommand(CriarProjetosScript(), _connection))
+                using (var cmd = new SqliteCommand(CriarProjetosScript(), connection))
                 {
                     cmd.ExecuteScalar();
                 }
